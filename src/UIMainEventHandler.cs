@@ -1,0 +1,10 @@
+using UnityEngine;
+using Dorvotra.UI;
+
+/// <summary>
+/// Holds no behaviour.
+/// </summary>
+public class UIMainEventHandler : MonoBehaviour {
+
+   
+}
