@@ -773,7 +773,7 @@ public class GameInObject : UIObject
         }
 
         // Levels with hares always disable the stun button, after all tutorial branches have run.
-        if (SingletonDontDestoryUnity<GameManger>.Instance.MyLevelManager.CurrentLevelData.animType == AnimalType.Hare)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.MyLevelManager.CurrentLevelData.target == AnimalType.Hare)
         {
             UIDrinkButton.isEnabled = false;
         }

@@ -81,7 +81,7 @@ public class UIMainMenuManager : UIManager
     private void LoadScene()
     {
         // Below LOW_1 no backdrop scene is loaded, and async stays null.
-        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceLevel.LOW_1)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.LOW_1)
         {
             return;
         }
@@ -182,7 +182,7 @@ public class UIMainMenuManager : UIManager
 
         SingletonDontDestoryUnity<GameManger>.Instance.HideFakeLoading();
         // Only levels other than LOW_0 wait for the additive scene load.
-        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceLevel.LOW_0)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.LOW_0)
         {
             yield return async;
             yield return null;

@@ -74,7 +74,7 @@ public class UIMoneyMenuObject : UIObject
         SetTopMenu(objects);
         // The handler is registered on Enter and Resume and removed on Exit and Suspend; the two
         // must stay paired.
-        SingletonUnity<UIEventHandler>.Instance.RegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
 
         InitMoneyNum();
 
@@ -95,7 +95,7 @@ public class UIMoneyMenuObject : UIObject
         SingletonUnity<ShowCameraControl>.Instance.SetWeaponStore(false);
 
         SetTopMenu(objects);
-        SingletonUnity<UIEventHandler>.Instance.RegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
 
         InitMoneyNum();
 
@@ -119,14 +119,14 @@ public class UIMoneyMenuObject : UIObject
     public override void Suspend(Dorvotra.UI.UIState state, params object[] objects)
     {
         NGUITools.SetActive(this.gameObject, false);
-        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
         SingletonUnity<ShowCameraControl>.Instance.BlurLookScene(false);
     }
 
     public override void Exit(Dorvotra.UI.UIState state, params object[] objects)
     {
         NGUITools.SetActive(this.gameObject, false);
-        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
         SingletonUnity<ShowCameraControl>.Instance.BlurLookScene(false);
     }
 

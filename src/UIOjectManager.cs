@@ -50,8 +50,8 @@ public class UIOjectManager : SingletonUnity<UIOjectManager>
             game.transform.parent = this.transform;
             game.transform.localScale = Vector3.one;
 
-            // The clone is found again by name on later lookups. Instantiate adds "(Clone)" to the
-            // name, so it will not match the plain name.
+            // The clone is kept under the plain name, so later lookups find it again.
+            game.name = name;
             mGameObejcts.Add(game);
 
             return game.GetComponent(typeof(T)) as T;

@@ -21,7 +21,7 @@ public class UIPauseObject : UIObject
     {
         NGUITools.SetActive(this.gameObject, true);
         SetTopMenu(objects);
-        SingletonUnity<UIEventHandler>.Instance.RegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
 
         ShowInfo();
 
@@ -67,7 +67,7 @@ public class UIPauseObject : UIObject
     public override void Exit(Dorvotra.UI.UIState state, params object[] objects)
     {
         NGUITools.SetActive(this.gameObject, false);
-        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(base.OnDoAction);
+        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
     }
 
     public override void OnDoAction(Dorvotra.UI.UIEventType eventType, UIEvent uiEvent, string eventValue)

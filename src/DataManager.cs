@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Game data read once from the tab-separated tables in Resources/Data; each table's first line
+/// names the public fields of its rows.
+/// </summary>
+public static class DataManager
+{
+    private static Dictionary<string, WeaponTableData> weaponTables;
+    private static Dictionary<WeaponData.WeaponType, List<string>> weaponClasses;
+    private static List<LevelData> levels;
+    private static List<AnimalData> animals;
+    private static List<RegionData> regions;
+    private static List<PackageData> packages;
+    private static List<TipsData> tips;
+    private static List<AchievementData> achievements;
+
+    #region public methods
+
+    public static WeaponTableData GetWeaponTableData(string tableName)
+    {
+        WeaponTableData data = null;
+        GetWeaponTables().TryGetValue(tableName, out data);
+        return data;
+    }
+
+    /// <summary>
+    /// Weapon names grouped by type, with the discount lists of this week.
+    /// </summary>
+    public static List<string> GetWeaponNames(WeaponData.WeaponType type)
+    {
+        GetWeaponTables();
+        List<string> names = null;
+        weaponClasses.TryGetValue(type, out names);
+        return names ?? new List<string>();
+    }
+
+    public static AnimalData GetAnimData(AnimalType type)
+    {
+        return Animals().Find(a => a.animalType == type);
+    }
+
+    public static RegionData GetRegionData(string regionName)
+    {
+        return GetRegionDataList().Find(r => r.RegionName == regionName);
+    }
+
+    public static List<RegionData> GetRegionDataList()
+    {
+        return regions ?? (regions = Load<RegionData>("Regions"));
+    }
+
+    public static List<LevelData> GetLevelDataList(string regionName)
+    {
+        return Levels().FindAll(l => l.RegionName == regionName);
+    }
+
+    public static LevelData GetLevelData(string levelName)
+    {
+        return Levels().Find(l => l.LevelName == levelName);
+    }
+
+    public static List<PackageData> GetPackageDataList()
+    {
+        return packages ?? (packages = Load<PackageData>("Packages"));
+    }
+
+    public static PackageData GetTipsPackageData()
+    {
+        return GetPackageDataList().Find(p => p.isTips);
+    }
+
+    public static TipsData GetTipsData(bool isRandom)
+    {
+        if (tips == null)
+        {
+            tips = Load<TipsData>("Tips");
+        }
+        return isRandom ? tips[UnityEngine.Random.Range(0, tips.Count)] : tips[0];
+    }
+
+    public static List<AchievementData> GetAchievementDataList()
+    {
+        return achievements ?? (achievements = Load<AchievementData>("Achievements"));
+    }
+
+    /// <summary>
+    /// Forgets the tables, so the weapon lists are built again from the player's current state.
+    /// </summary>
+    public static void Clear()
+    {
+        weaponTables = null;
+        weaponClasses = null;
+    }
+
+    #endregion
+
+    private static Dictionary<string, WeaponTableData> GetWeaponTables()
+    {
+        if (weaponTables == null)
+        {
+            weaponTables = WeaponTableData.GetAllTables(Load<WeaponData>("Weapons"), out weaponClasses);
+        }
+        return weaponTables;
+    }
+
+    private static List<LevelData> Levels()
+    {
+        return levels ?? (levels = Load<LevelData>("Levels"));
+    }
+
+    private static List<AnimalData> Animals()
+    {
+        return animals ?? (animals = Load<AnimalData>("Animals"));
+    }
+
+    private static List<T> Load<T>(string table) where T : new()
+    {
+        List<T> list = new List<T>();
+        TextAsset asset = Resources.Load("Data/" + table) as TextAsset;
+        string[] lines = asset.text.Replace("\r", string.Empty).Split('\n');
+        string[] names = lines[0].Split('\t');
+        for (int i = 1; i < lines.Length; i++)
+        {
+            if (lines[i].Trim().Length == 0)
+            {
+                continue;
+            }
+            string[] values = lines[i].Split('\t');
+            T row = new T();
+            for (int j = 0; j < names.Length && j < values.Length; j++)
+            {
+                FieldInfo field = typeof(T).GetField(names[j].Trim());
+                field.SetValue(row, Parse(field.FieldType, values[j].Trim()));
+            }
+            list.Add(row);
+        }
+        return list;
+    }
+
+    private static object Parse(Type type, string value)
+    {
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, value);
+        }
+        if (type == typeof(bool))
+        {
+            return value == "1" || value.ToLowerInvariant() == "true";
+        }
+        if (type == typeof(string))
+        {
+            return value;
+        }
+        return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+}

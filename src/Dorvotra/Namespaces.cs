@@ -1,0 +1,7 @@
+/// <summary>
+/// Namespaces that the scripts import but that hold nothing they call.
+/// </summary>
+namespace Dorvotra.IO { }
+namespace Dorvotra.Resource { }
+namespace Dorvotra.Event { }
+namespace Dorvotra.SoundScript { }

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Dorvotra.UI;
+
+/// <summary>
+/// Sits on a button; a click goes to every registered screen through UIEventHandler, and the
+/// screens tell the buttons apart by the object's name.
+/// </summary>
+public class UIEvent : MonoBehaviour
+{
+    public string value = string.Empty;
+
+    void OnClick()
+    {
+        SingletonUnity<UIEventHandler>.Instance.Send(UIEventType.Click, this, value);
+    }
+}
