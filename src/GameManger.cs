@@ -50,7 +50,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger>
     /// <summary>
     /// The loading screen stays up at least this long.
     /// </summary>
-    public const float MinLoadingTime = 2f;
+    public const float MinLoadingTime = 1.5f;
 
     public LevelManager MyLevelManager = new LevelManager();
 

@@ -227,12 +227,20 @@ public class UICamera : MonoBehaviour
         return false;
     }
 
+    /// <summary>A disabled button takes no clicks, neither on itself nor on the widgets inside it.</summary>
     public static bool Click(GameObject go)
     {
-        UIButton button = go.GetComponent<UIButton>();
-        if ((list.Count > 0 && list[0].eventReceiverMask == 0) || (button != null && !button.isEnabled) || !go.activeInHierarchy)
+        if ((list.Count > 0 && list[0].eventReceiverMask == 0) || !go.activeInHierarchy)
         {
             return false;
+        }
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            UIButton button = t.GetComponent<UIButton>();
+            if (button != null && !button.isEnabled)
+            {
+                return false;
+            }
         }
         currentTouchID = -1;
         go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);

@@ -109,8 +109,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool quiet;
-        public static void Log(object message) { if (!quiet) Console.WriteLine(message); }
+        /// <summary>Logs go to standard error, as Unity keeps them apart from the game.</summary>
+        public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 

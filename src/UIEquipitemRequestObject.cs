@@ -1,0 +1,83 @@
+using System;
+using Dorvotra.UI;
+
+/// <summary>
+/// The last check before a hunt: shows the level's energy cost; go spends it and starts the hunt,
+/// or opens the hunting pass dialog when the energy is short.
+/// </summary>
+public class UIEquipitemRequestObject : UIObject
+{
+    public UILabel LevelInfoLabel;
+    public UILabel EnergyCostLabel;
+
+    private LevelData currentLevelData;
+
+    public override void Enter(UIState state, params object[] objects)
+    {
+        NGUITools.SetActive(gameObject, true);
+        SetTopMenu(objects);
+        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
+        // Without an argument the previous level is kept.
+        if (objects != null && objects.Length > 0)
+        {
+            currentLevelData = (LevelData)objects[0];
+        }
+        LevelInfoLabel.text = StringUtil.GetObjectInfoStr(currentLevelData, DataManager.GetAnimData(currentLevelData.target));
+        EnergyCostLabel.text = "-" + currentLevelData.energyCost;
+    }
+
+    public override void Resume(UIState state, params object[] objects)
+    {
+        Enter(state, objects);
+    }
+
+    public override void Exit(UIState state, params object[] objects)
+    {
+        NGUITools.SetActive(gameObject, false);
+        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
+    }
+
+    public override void Suspend(UIState state, params object[] objects)
+    {
+        Exit(state, objects);
+    }
+
+    public override void OnDoAction(UIEventType eventType, UIEvent uiEvent, string eventValue)
+    {
+        if (uiEvent == null)
+        {
+            return;
+        }
+        switch (uiEvent.gameObject.name)
+        {
+            case "equip_item_go_button_bk":
+                ClickGo();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The first call with true only checks the energy; the second with false spends it. The
+    /// dialog's yes comes back here, so the check runs again after a purchase.
+    /// </summary>
+    public void ClickGo()
+    {
+        if (PlayerDataManager.UsePlayerEnergy(currentLevelData.energyCost, true))
+        {
+            PlayerDataManager.UsePlayerEnergy(currentLevelData.energyCost, false);
+            MainGuideManager.Instance.EndGuide<MainGuideManager.ShowMissionGoodLuck>();
+            SingletonUnity<UITopMenuObject>.Instance.PlayHuntingPassAnim(currentLevelData.energyCost);
+            SingletonDontDestoryUnity<GameManger>.Instance.StartHunt(currentLevelData);
+        }
+        else
+        {
+            SingletonUnity<UIManager>.Instance.OpenDialog("HuntingPassDialog", new Action<object>(ClickOk), null);
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryEnergyEvents, GameManger.FlurryEnergyEmptyTips, PlayerDataManager.GetPlayerLevel().ToString());
+        }
+    }
+
+    private void ClickOk(object type)
+    {
+        ClickGo();
+    }
+}

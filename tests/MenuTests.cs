@@ -1,0 +1,155 @@
+using System;
+using System.Linq;
+using Dorvotra.UI;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 1 to 4: the menu's start, navigation, main menu buttons and the top bar.</summary>
+public class MenuTests : GameTest
+{
+    [Fact]
+    public void MenuStartShowsATipWhileLoadingThenTheMainMenuWithTheTopBar()
+    {
+        SavedPlayer("CoinsOne=2500", "CoinsTwo=40", "PlayerValue=250", "Energy=12");
+        Host.Start();
+        Assert.Equal("UILoading", Screen());
+        Assert.Contains(Text("helpTipsLable"), new[] { DataManager.GetTipsData(false).Content, "Shots that miss make the animals wary.", "Thermal goggles show animals hiding in the dark." });
+        Host.Wait(3);
+        Assert.Equal("UIMainMenu", Screen());
+        Assert.False(Shown("UILoading"));
+        Assert.Equal("2500", Text("UICoinsOneLabel"));
+        Assert.Equal("40", Text("UICoinsTwoLabel"));
+        Assert.Equal("Level 3", Text("UILevelLabel"));
+        Assert.Equal("12/15", Text("UIEnerguLabel"));
+        Assert.Equal(AudioManager.MenuMusic, SingletonDontDestoryUnity<AudioManager>.Instance.CurrentMusic);
+        Assert.Empty(UnityHost.Errors);
+    }
+
+    [Fact]
+    public void BackClosesASuggestDialogFirstThenWalksBackAndAtTheMainMenuOpensTheCloseDialog()
+    {
+        SavedPlayer();
+        StartMenu();
+        Click("main_menu_play_button_bk");
+        Host.Wait(1);
+        Click("main_mission_level_button_bk");
+        Host.Wait(1);
+        Assert.Equal("UIChosseWeapon", Screen());
+        Host.Wait(1);
+        Assert.True(Manager().IsHaveDialog());
+        Host.Key(KeyCode.Escape);
+        Assert.False(Manager().IsHaveDialog());
+        Assert.Equal("UIChosseWeapon", Screen());
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1);
+        Assert.Equal("UIMainMission", Screen());
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(1);
+        Assert.Equal("UIMainMenu", Screen());
+        Assert.True(Shown("UIMainMenu"));
+        Assert.False(Shown("UIMainMission"));
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1);
+        Assert.Equal("UIMainMenu", Screen());
+        Assert.NotNull(Host.Find("UICloseDialog"));
+        Assert.True(Manager().IsHaveDialog());
+    }
+
+    [Fact]
+    public void ANewPlayerSeesTheLotteryOnceAndPlayStartsTheTutorialHunt()
+    {
+        StartMenu();
+        Assert.Equal("UILottery", Screen());
+        // The waiting guide step holds Escape back; the top bar's back button still works.
+        Host.Key(KeyCode.Escape);
+        Assert.Equal("UILottery", Screen());
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(3);
+        Assert.Equal("UIMainMenu", Screen());
+        Assert.True(MainGuideManager.Instance.GuideState<MainGuideManager.WaitStart>());
+        Click("main_menu_play_button_bk");
+        Host.Wait(0.5f);
+        Assert.Equal("HuntLevel01", Application.loadedLevelName);
+        Assert.Equal("GameInPreviewObject", Screen());
+        Assert.Equal("Level01", Game().MyLevelManager.CurrentLevelData.LevelName);
+    }
+
+    [Fact]
+    public void MainMenuButtonsOpenTheirScreens()
+    {
+        SavedPlayer();
+        StartMenu();
+        Assert.Equal("UIMainMenu", Screen());
+        string[][] buttons =
+        {
+            new[] { "main_menu_play_button_bk", "UIMainMission" },
+            new[] { "main_menu_lottery_button_bk", "UILottery" },
+            new[] { "main_menu_achievement_button_bk", "UIAchievement" },
+            new[] { "main_menu_store_button_bk", "UIStoreIndexMenu" },
+            new[] { "main_menu_weapon_sales_button_bk", "UISpecialStore" },
+        };
+        foreach (string[] button in buttons)
+        {
+            Click(button[0]);
+            Host.Wait(1);
+            Assert.Equal(button[1], Screen());
+            Assert.True(Shown(button[1]));
+            Host.Key(KeyCode.Escape);
+            Host.Wait(1);
+            Assert.Equal("UIMainMenu", Screen());
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("SpecialOfferWeek", -1));
+        Click("main_menu_more_game_button_bk");
+        Assert.Equal("more games", AdsService.Showing);
+        Assert.False(Shown("UIMoreGameTips"));
+        Assert.Contains(GameManger.FlurryMoreGameClick, AnalyticsService.Events);
+    }
+
+    [Fact]
+    public void TopBarButtonsCountUpAndShowTheEnergyAndOfferCountdowns()
+    {
+        long twoMinutesAgo = DateTime.UtcNow.AddMinutes(-2).Ticks;
+        SavedPlayer("Energy=10", "EnergyTime=" + twoMinutesAgo);
+        StartMenu();
+        Assert.Equal("10/15", Text("UIEnerguLabel"));
+        Assert.StartsWith("00:02:5", Text("UIEnergyTimeLabel"));
+        Assert.StartsWith("71:5", Text("LimitTimeLabel"));
+        Assert.False(Shown("BackButtonObject"));
+
+        PlayerDataManager.AddCoinsOne(3000);
+        Host.Wait(Host.FrameTime);
+        Assert.Equal("1650", Text("UICoinsOneLabel"));
+        Host.Wait(1);
+        Assert.Equal("4500", Text("UICoinsOneLabel"));
+
+        string[][] buttons =
+        {
+            new[] { "ui_top_menu_options_button_bk", "UISetting" },
+            new[] { "ui_top_menu_gold_bk", "UIGoldMenu" },
+            new[] { "ui_top_menu_coins_bk", "UIMoneyMenu" },
+            new[] { "ui_top_menu_special_offer_bk", "UISpecialMenu" },
+        };
+        foreach (string[] button in buttons)
+        {
+            Click(button[0]);
+            Host.Wait(1);
+            Assert.Equal(button[1], Screen());
+            if (button[1] == "UISetting")
+            {
+                Assert.False(Shown("UITopMenu"));
+                Host.Key(KeyCode.Escape);
+            }
+            else
+            {
+                Assert.True(Shown("BackButtonObject"));
+                Assert.False(Shown("SpecialOfferObject"));
+                Click("ui_top_menu_back_button_bk");
+            }
+            Host.Wait(1);
+            Assert.Equal("UIMainMenu", Screen());
+        }
+        Click("ui_top_menu_hunting_pass_bk");
+        Assert.True(Shown("HuntingPassDialog"));
+        Assert.Equal(HuntingPassDialog.Price.ToString(), Text("priceLabel"));
+    }
+}
