@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         UIMainMenuObject.isFreeTimesShow = false;
         PlayerDataManager.gameAllTimes = 0;
         PlayerDataManager.gameTime = 0;
+        PlayerDataManager.loadingStartTime = 0;
         PlayerDataManager.SpecialOfferTipsCount = 0;
         PlayerDataManager.currentPlayerLevelName = string.Empty;
         AnalyticsService.Events.Clear();
