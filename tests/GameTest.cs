@@ -34,11 +34,14 @@ public abstract class GameTest : IDisposable
         BillingService.AnswerPaidForTest(false);
     }
 
+    /// <summary>A script's exception is logged and the frame goes on, as in Unity; a test fails on it.</summary>
     public void Dispose()
     {
+        string[] errors = UnityHost.Errors.ToArray();
         UnityHost.Reset();
         Directory.SetCurrentDirectory(Path.GetTempPath());
         Directory.Delete(folder, true);
+        Xunit.Assert.Empty(errors);
     }
 
     /// <summary>
