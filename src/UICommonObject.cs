@@ -1,8 +1,8 @@
 using Dorvotra.UI;
 
 /// <summary>
-/// Root of a screen whose content is art only: it shows and hides itself, sets the top bar and
-/// listens for events, and handles none of them.
+/// Root of a screen: it shows and hides itself, sets the top bar and listens for events. The
+/// screens whose content is art only use it as it is and handle none of the events.
 /// </summary>
 public class UICommonObject : UIObject
 {

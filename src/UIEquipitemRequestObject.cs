@@ -5,7 +5,7 @@ using Dorvotra.UI;
 /// The last check before a hunt: shows the level's energy cost; go spends it and starts the hunt,
 /// or opens the hunting pass dialog when the energy is short.
 /// </summary>
-public class UIEquipitemRequestObject : UIObject
+public class UIEquipitemRequestObject : UICommonObject
 {
     public UILabel LevelInfoLabel;
     public UILabel EnergyCostLabel;
@@ -14,9 +14,7 @@ public class UIEquipitemRequestObject : UIObject
 
     public override void Enter(UIState state, params object[] objects)
     {
-        NGUITools.SetActive(gameObject, true);
-        SetTopMenu(objects);
-        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
+        base.Enter(state, objects);
         // Without an argument the previous level is kept.
         if (objects != null && objects.Length > 0)
         {
@@ -24,22 +22,6 @@ public class UIEquipitemRequestObject : UIObject
         }
         LevelInfoLabel.text = StringUtil.GetObjectInfoStr(currentLevelData, DataManager.GetAnimData(currentLevelData.target));
         EnergyCostLabel.text = "-" + currentLevelData.energyCost;
-    }
-
-    public override void Resume(UIState state, params object[] objects)
-    {
-        Enter(state, objects);
-    }
-
-    public override void Exit(UIState state, params object[] objects)
-    {
-        NGUITools.SetActive(gameObject, false);
-        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
-    }
-
-    public override void Suspend(UIState state, params object[] objects)
-    {
-        Exit(state, objects);
     }
 
     public override void OnDoAction(UIEventType eventType, UIEvent uiEvent, string eventValue)

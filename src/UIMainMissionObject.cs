@@ -6,7 +6,7 @@ using Dorvotra.UI;
 /// The mission screen: shows the player's next level of the current region, and its button goes
 /// on to the weapon choice for it.
 /// </summary>
-public class UIMainMissionObject : UIObject
+public class UIMainMissionObject : UICommonObject
 {
     public UILabel LevelInfoLabel;
 
@@ -14,26 +14,8 @@ public class UIMainMissionObject : UIObject
 
     public override void Enter(UIState state, params object[] objects)
     {
-        NGUITools.SetActive(gameObject, true);
-        SetTopMenu(objects);
-        SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
+        base.Enter(state, objects);
         ShowNextLevel();
-    }
-
-    public override void Resume(UIState state, params object[] objects)
-    {
-        Enter(state, objects);
-    }
-
-    public override void Exit(UIState state, params object[] objects)
-    {
-        NGUITools.SetActive(gameObject, false);
-        SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
-    }
-
-    public override void Suspend(UIState state, params object[] objects)
-    {
-        Exit(state, objects);
     }
 
     /// <summary>
