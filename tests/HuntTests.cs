@@ -114,6 +114,17 @@ public class HuntTests : GameTest
     }
 
     [Fact]
+    public void OnAHareLevelTheStunButtonIsOffAndTheWalkButtonsHideInMotionMode()
+    {
+        SavedPlayer();
+        StartHunt("Level06");
+        Assert.False(Host.Find("UIDrinkButton").GetComponent<UIButton>().isEnabled);
+        Assert.False(Host.Click("UIDrinkButton"));
+        Assert.Equal(1, PlayerDataManager.GetCurrentDrink());
+        Assert.False(Shown("LeftGoGameObject"));
+    }
+
+    [Fact]
     public void AimAndShootWithNoAnimalInViewSaysSoAndKeepsTheItem()
     {
         SavedPlayer();
