@@ -9,8 +9,7 @@ public class Dialog : MonoBehaviour
 {
     public enum DialogType
     {
-        SUGGEST,
-        FORCE
+        SUGGEST
     }
 
     /// <summary>

@@ -73,7 +73,7 @@ public class UIButtonMessage : MonoBehaviour
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, Loop }
 
     public Style style = Style.Once;
     public float duration = 1f;
@@ -120,11 +120,6 @@ public abstract class UITweener : MonoBehaviour
             if (style == Style.Loop)
             {
                 tweenFactor = Mathf.Repeat(tweenFactor, 1f);
-            }
-            else if (style == Style.PingPong)
-            {
-                direction = -direction;
-                tweenFactor = Mathf.Clamp01(tweenFactor);
             }
             else
             {

@@ -165,7 +165,6 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => !o.destroyed && o.activeInHierarchy && o.name == name);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -214,8 +213,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Transform Find(string path)
@@ -272,8 +269,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine);
 
-        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
-
         public void Invoke(string method, float time)
         {
             Engine.timers.Add(new Engine.Timer { owner = this, method = method, at = Time.time + time });
@@ -282,7 +277,5 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.timers.RemoveAll(t => t.owner == this);
 
         public void CancelInvoke(string method) => Engine.timers.RemoveAll(t => t.owner == this && t.method == method);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

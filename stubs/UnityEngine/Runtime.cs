@@ -33,7 +33,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, A, Escape, Space, Return }
+    public enum KeyCode { None, A, Escape }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -87,7 +87,7 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -111,7 +111,6 @@ namespace UnityEngine
     {
         /// <summary>Logs go to standard error, as Unity keeps them apart from the game.</summary>
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
     /// <summary>Kept in memory; read at first use from, and written by Save to, PlayerPrefs.txt.</summary>
@@ -147,7 +146,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
         public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value ?? string.Empty;
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "=" + kv.Value));
         internal static void Forget() => values = null;
@@ -208,8 +206,7 @@ namespace UnityEngine
     {
         public bool emit;
         public bool enabled = true;
-        public int particleCount { get; private set; }
-        public void ClearParticles() => particleCount = 0;
+        public void ClearParticles() { }
     }
 
     public class Rigidbody : Component
