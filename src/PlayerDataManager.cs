@@ -342,8 +342,12 @@ public static class PlayerDataManager
 
     #region lottery
 
+    /// <summary>
+    /// The free spins left today; a new day first gives its free spin.
+    /// </summary>
     public static int GetCurrentFreeTimes()
     {
+        GetFreeDataTimes();
         return PlayerPrefs.GetInt("FreeTimes", 1);
     }
 

@@ -11,6 +11,11 @@ public class PoolManager : SingletonUnity<PoolManager>
     private Dictionary<string, List<GameObject>> pools = new Dictionary<string, List<GameObject>>();
 
     /// <summary>
+    /// How many recycles each object has been given; only the latest one takes it back.
+    /// </summary>
+    private Dictionary<GameObject, int> recycleCounts = new Dictionary<GameObject, int>();
+
+    /// <summary>
     /// An inactive pooled object of that prefab, or a new one; null when no prefab has the path.
     /// </summary>
     public GameObject ActiveGameObject(string path)
@@ -36,11 +41,15 @@ public class PoolManager : SingletonUnity<PoolManager>
     }
 
     /// <summary>
-    /// Deactivates the object back into its pool after the given seconds.
+    /// Deactivates the object back into its pool after the given seconds; a new use cancels the
+    /// recycle still pending from the last one.
     /// </summary>
     public void Destory(GameObject obj, string path, float time)
     {
-        StartCoroutine(Recycle(obj, time));
+        int count = 0;
+        recycleCounts.TryGetValue(obj, out count);
+        recycleCounts[obj] = count + 1;
+        StartCoroutine(Recycle(obj, time, count + 1));
     }
 
     public void PreLoadGameObject(string path, int count)
@@ -66,13 +75,13 @@ public class PoolManager : SingletonUnity<PoolManager>
         return pool;
     }
 
-    private IEnumerator Recycle(GameObject obj, float time)
+    private IEnumerator Recycle(GameObject obj, float time, int count)
     {
         if (time > 0)
         {
             yield return new WaitForSeconds(time);
         }
-        if (obj != null)
+        if (obj != null && recycleCounts[obj] == count)
         {
             obj.SetActiveRecursively(false);
             obj.transform.parent = transform;

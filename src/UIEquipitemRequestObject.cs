@@ -1,5 +1,6 @@
 using System;
 using Dorvotra.UI;
+using UnityEngine;
 
 /// <summary>
 /// The last check before a hunt: shows the level's energy cost; go spends it and starts the hunt,
@@ -48,14 +49,24 @@ public class UIEquipitemRequestObject : UICommonObject
         {
             PlayerDataManager.UsePlayerEnergy(currentLevelData.energyCost, false);
             MainGuideManager.Instance.EndGuide<MainGuideManager.ShowMissionGoodLuck>();
+            // Input stops for the 0.8 s in which the top bar shows the cost, as the retry does.
+            if (UICamera.list != null)
+            {
+                UICamera.list[0].eventReceiverMask = (LayerMask)0;
+            }
             SingletonUnity<UITopMenuObject>.Instance.PlayHuntingPassAnim(currentLevelData.energyCost);
-            SingletonDontDestoryUnity<GameManger>.Instance.StartHunt(currentLevelData);
+            Invoke("StartHunt", 0.8f);
         }
         else
         {
             SingletonUnity<UIManager>.Instance.OpenDialog("HuntingPassDialog", new Action<object>(ClickOk), null);
             SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryEnergyEvents, GameManger.FlurryEnergyEmptyTips, PlayerDataManager.GetPlayerLevel().ToString());
         }
+    }
+
+    private void StartHunt()
+    {
+        SingletonDontDestoryUnity<GameManger>.Instance.StartHunt(currentLevelData);
     }
 
     private void ClickOk(object type)

@@ -236,17 +236,34 @@ public class Sight : MonoBehaviour
 
     public float Charge = 1f;
     public float batteryLife = 30f;
-    public bool IsDraing;
     public bool UseBattery;
 
-    public bool isCanUse { get { return Charge > 0; } }
+    private bool isDraing;
 
+    /// <summary>Set by a coolant: the goggles are cooled, so the charge is full again.</summary>
+    public bool IsDraing
+    {
+        get { return isDraing; }
+        set
+        {
+            isDraing = value;
+            if (value)
+            {
+                Charge = 1f;
+            }
+        }
+    }
+
+    /// <summary>The goggles have a battery at all.</summary>
+    public bool isCanUse { get { return batteryLife > 0; } }
+
+    /// <summary>The charge drains only while thermal vision is on; at zero it switches off.</summary>
     void Update()
     {
-        if (UseBattery || IsDraing)
+        if (UseBattery)
         {
             Charge = Mathf.Max(0f, Charge - Time.deltaTime / batteryLife);
-            if (Charge <= 0 && UseBattery)
+            if (Charge <= 0)
             {
                 UseBattery = false;
                 SingletonUnity<ViewManager>.Instance.CurrentViewMode = InfraredManager.ViewMode.Normal;

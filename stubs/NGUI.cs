@@ -38,7 +38,12 @@ public class UITexture : UIWidget
 /// <summary>A disabled button takes no clicks.</summary>
 public class UIButton : MonoBehaviour
 {
-    public bool isEnabled = true;
+    /// <summary>A button whose script is disabled takes no clicks either.</summary>
+    public bool isEnabled
+    {
+        get { return enabled; }
+        set { enabled = value; }
+    }
 }
 
 /// <summary>On a click, calls functionName on the nearest object upward that has it.</summary>
@@ -245,12 +250,38 @@ public class UICamera : MonoBehaviour
 
 public static class NGUITools
 {
-    /// <summary>Activates or deactivates the object and all of its children.</summary>
+    /// <summary>
+    /// Deactivates the object alone, or activates it; its children are activated too only when
+    /// none of them is active, so a child hidden on its own stays hidden.
+    /// </summary>
     public static void SetActive(GameObject go, bool state)
     {
         if (go != null)
         {
-            go.SetActiveRecursively(state);
+            if (state)
+            {
+                Activate(go);
+            }
+            else
+            {
+                go.SetActive(false);
+            }
+        }
+    }
+
+    private static void Activate(GameObject go)
+    {
+        go.SetActive(true);
+        foreach (Transform child in go.transform)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                return;
+            }
+        }
+        foreach (Transform child in go.transform)
+        {
+            Activate(child.gameObject);
         }
     }
 }

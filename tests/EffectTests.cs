@@ -38,6 +38,12 @@ public class EffectTests : GameTest
         Assert.Same(flash, Pooled("rifle_fire"));
         Assert.True(flash.activeSelf);
         Assert.Equal(0.35f, Game().MyLevelManager.CurrentVigilanceTime, 3);
+        // The flash taken again is not hidden by the recycle still pending from its last shot.
+        Host.Wait(0.53f);
+        Host.Key(KeyCode.A);
+        Host.Wait(0.17f);
+        Assert.Same(flash, Pooled("rifle_fire"));
+        Assert.True(flash.activeSelf);
     }
 
     [Fact]

@@ -25,6 +25,7 @@ public class HuntTests : GameTest
         Assert.Equal(LevelManager.LevelState.NONE, Game().MyLevelManager.CurrentLeveState);
         Host.Tap();
         Assert.Equal("GameInObject", Screen());
+        Assert.False(Shown("ScopeSight"));
         Assert.Equal(LevelManager.LevelState.LEVEL_RUNNING, Game().MyLevelManager.CurrentLeveState);
         Assert.Contains("level:level_enter=Level02", AnalyticsService.Events);
     }
@@ -100,7 +101,14 @@ public class HuntTests : GameTest
         Click("UIBatteryButton");
         Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
         Assert.True(PlayerDataManager.GetBatteryGuideState());
-        Assert.True(Weapon().Sight.IsDraing);
+        // The coolant fills the charge again, once: its button takes no second click.
+        Assert.InRange(Host.Find("InfraredSlider").GetComponent<UISprite>().fillAmount, 0f, 0.01f);
+        Assert.False(Host.Click("UIBatteryButton"));
+        Assert.Equal("GameInObject", Screen());
+        Assert.False(Shown("UIInfraredNoUseOBject"));
+        Host.Wait(30.5f);
+        Assert.True(Shown("UIInfraredNoUseOBject"));
+        Assert.Equal(InfraredManager.ViewMode.Normal, SingletonUnity<ViewManager>.Instance.CurrentViewMode);
 
         Click("UIDrinkButton");
         Host.Wait(0.1f);

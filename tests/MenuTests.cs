@@ -13,6 +13,8 @@ public class MenuTests : GameTest
         SavedPlayer("CoinsOne=2500", "CoinsTwo=40", "PlayerValue=250", "Energy=12");
         Host.Start();
         Assert.Equal("UILoading", Screen());
+        Assert.False(Shown("BackButtonObject"));
+        Assert.False(Shown("MenuInfoStateObject"));
         Assert.Contains(Text("helpTipsLable"), new[] { DataManager.GetTipsData(false).Content, "Shots that miss make the animals wary.", "Thermal goggles show animals hiding in the dark." });
         Host.Wait(3);
         Assert.Equal("UIMainMenu", Screen());

@@ -84,6 +84,10 @@ public class MissionTests : GameTest
         Assert.Equal("-3", Text("EnergyCostLabel"));
         Click("equip_item_go_button_bk");
         Assert.Equal(12, PlayerDataManager.GetPlayerEnergy());
+        // The top bar plays the cost before the hunt loads.
+        Host.Wait(0.5f);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal("-3", Text("HuntingCostLabel"));
         Host.Wait(0.5f);
         Assert.Equal("HuntLevel02", Application.loadedLevelName);
         Assert.Equal("GameInPreviewObject", Screen());
@@ -102,7 +106,7 @@ public class MissionTests : GameTest
         Click("Yes");
         Assert.Equal(20 - HuntingPassDialog.Price, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Equal(12, PlayerDataManager.GetPlayerEnergy());
-        Host.Wait(0.5f);
+        Host.Wait(1);
         Assert.Equal("HuntLevel02", Application.loadedLevelName);
     }
 

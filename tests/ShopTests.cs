@@ -19,9 +19,9 @@ public class ShopTests : GameTest
     [Fact]
     public void AFreeSpinTurnsTheWheelToTheDrawnSegmentAndGrantsItsReward()
     {
-        SavedPlayer("FreeTimes=1");
+        SavedPlayer("FreeDay=" + DateTime.UtcNow.AddDays(-1).ToString("yyyyMMdd"));
         StartMenu();
-        // With a free spin left the wheel opens by itself.
+        // A new day gives a free spin, and with a free spin left the wheel opens by itself.
         Assert.Equal("UILottery", Screen());
         Assert.True(Shown("FreeTurnObject"));
         int[] before = Items();

@@ -301,7 +301,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Builds a prefab from its plain-text file (Resources/&lt;path&gt;.prefab): one object a line,
-    /// "path: Component Component(argument)", the first line ": ..." for the root; then binds every
+    /// "path: Component Component(argument)", the first line ": ..." for the root, a path starting
+    /// with "-" for an object that starts inactive; then binds every
     /// public field named after an object (or Name[i] for an array element) and wakes the root.
     /// </summary>
     internal static class Prefab
@@ -334,6 +335,8 @@ namespace UnityEngine
                     int colon = line.IndexOf(':');
                     if (colon < 0) continue;
                     string path = line.Substring(0, colon).Trim();
+                    bool hidden = path.StartsWith("-");
+                    path = path.TrimStart('-');
                     GameObject go = root;
                     if (path.Length > 0)
                     {
@@ -343,6 +346,7 @@ namespace UnityEngine
                         byPath[path] = go;
                         all.Add(go);
                     }
+                    if (hidden) go.SetActive(false);
                     foreach (Match m in token.Matches(line.Substring(colon + 1)))
                     {
                         Component c = go.AddComponent(Resolve(m.Groups[1].Value));

@@ -143,7 +143,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(0);
+        /// <summary>Seeded differently on each run, as Unity does.</summary>
+        static System.Random rng = new System.Random();
         static int current;
         public static int seed { get => current; set { current = value; rng = new System.Random(value); } }
         /// <summary>Integers: max exclusive; floats: max inclusive.</summary>
