@@ -32,9 +32,15 @@ public class MissionTests : GameTest
         Assert.Equal("ARMORY", Text("MenuInfoStateLabel"));
         Assert.Equal("Rifle01", SingletonUnity<UIShowWeaponModel>.Instance.CurrentWeaponName);
 
-        // The offer of the first game comes by itself; Back closes it.
+        // The offer of the first game comes by itself; when the store answers paid, the bought
+        // package is shown.
         Host.Wait(0.5f);
-        Assert.True(Shown("SpecialOfferDialog"));
+        Assert.Equal("starter_package", Text("PackageNameLabel"));
+        BillingService.AnswerPaidForTest(true);
+        Click("Yes");
+        Assert.False(Shown("SpecialOfferDialog"));
+        Assert.True(Shown("BuyItemObject"));
+        Assert.Equal("starter_package", Text("PackageNameLabel"));
         Host.Key(KeyCode.Escape);
 
         Click("truck_button_bk");
@@ -130,6 +136,8 @@ public class MissionTests : GameTest
         StartMenu();
         Host.Wait(1.5f);
         Assert.True(Shown("ImportArrives"));
+        Assert.Equal("Rifle01", Text("WeaponNameLabel"));
+        Assert.Equal("Damage Upgrade", Text("UpgradeLabel"));
         Click("Yes");
         long state = PlayerDataManager.GetWeaponState("Rifle01");
         Assert.Equal(1, PlayerDataManager.GetUpgrade(state, 0));

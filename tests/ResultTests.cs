@@ -85,7 +85,7 @@ public class ResultTests : GameTest
         Assert.True(Shown("RetryButtonParent"));
         Host.Wait(4);
         Assert.Equal(new[] { "Mission Fail 0" }, Rows());
-        Assert.True(Shown("YesOrNoDialog"));
+        Assert.Equal("Time ran out before the goal was reached.", Text("InfoLabel"));
     }
 
     [Fact]

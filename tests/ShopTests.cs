@@ -44,6 +44,7 @@ public class ShopTests : GameTest
                 segment = i;
             }
         }
+        Assert.Equal("x" + amounts[segment], Text("NumLabel"));
         // The wheel stops inside the drawn segment: 60 degrees each, 5 to 55 into it.
         float angle = Host.Find("turnTableControl").GetComponent<TurnTableControl>().CurrentAngel;
         Assert.InRange(angle, segment * 60 + 5 - 0.01f, segment * 60 + 55 + 0.01f);
