@@ -272,7 +272,7 @@ public static class Program
     {
         Host.Start(args.Length > 0 ? args[0] : GameManger.MainScenceName);
         string line;
-        while ((line = Console.ReadLine()) != null && Host.Command(line))
+        while (!UnityHost.HasQuit && (line = Console.ReadLine()) != null && Host.Command(line))
         {
         }
         PlayerPrefs.Save();

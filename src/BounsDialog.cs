@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Shows what the lottery won: its count and its icon.
+/// Shows what the lottery or the daily bonus granted: its count and its icon.
 /// </summary>
 public class BounsDialog : Dialog {
     public UILabel NumLabel;
@@ -14,29 +14,26 @@ public class BounsDialog : Dialog {
         base.OpenDialog(Close, Yes, No, objects);
 
         NumLabel.text = "x" + ((int)objects[2]).ToString();
-        switch ((REWARDTYPE)objects[1]) {
-            case REWARDTYPE.MOENY:
-                IconSprite.spriteName = "UI_LotteryIcon_Cash";
-                break;
-            case REWARDTYPE.GOLD:
-                IconSprite.spriteName = "UI_LotteryIcon_Coins";
-                break;
-            case REWARDTYPE.ANESTHETIC:
-                IconSprite.spriteName = "UI_icon_sleep";
-                break;
-            case REWARDTYPE.COOLANT:
-                IconSprite.spriteName = "UI_icon_coolant";
-                break;
-            case REWARDTYPE.AUTOSHOT:
-                IconSprite.spriteName = "UI_icon_zidong";
-                break;
-            case REWARDTYPE.RELIVE:
-                IconSprite.spriteName = "UI_icon_relive";
-                break;
-            case REWARDTYPE.HUNTINGPASS:
-                IconSprite.spriteName = "UI_icon_huntingpass";
-                break;
-        }
+        IconSprite.spriteName = GetIconName((REWARDTYPE)objects[1]);
         IconSprite.MakePixelPerfect();
+    }
+
+    public static string GetIconName(REWARDTYPE type) {
+        switch (type) {
+            case REWARDTYPE.MOENY:
+                return "UI_LotteryIcon_Cash";
+            case REWARDTYPE.GOLD:
+                return "UI_LotteryIcon_Coins";
+            case REWARDTYPE.ANESTHETIC:
+                return "UI_icon_sleep";
+            case REWARDTYPE.COOLANT:
+                return "UI_icon_coolant";
+            case REWARDTYPE.AUTOSHOT:
+                return "UI_icon_zidong";
+            case REWARDTYPE.RELIVE:
+                return "UI_icon_relive";
+            default:
+                return "UI_icon_huntingpass";
+        }
     }
 }

@@ -18,6 +18,7 @@ public static class DataManager
     private static List<PackageData> packages;
     private static List<TipsData> tips;
     private static List<AchievementData> achievements;
+    private static List<DailyBounsData> dailyBouns;
 
     #region public methods
 
@@ -86,6 +87,18 @@ public static class DataManager
     public static List<AchievementData> GetAchievementDataList()
     {
         return achievements ?? (achievements = Load<AchievementData>("Achievements"));
+    }
+
+    /// <summary>
+    /// The seven days of the daily bonus, in order.
+    /// </summary>
+    public static List<DailyBounsData> GetDailyBounsDataList()
+    {
+        if (dailyBouns == null)
+        {
+            dailyBouns = Load<DailyBounsData>("DailyBouns");
+        }
+        return dailyBouns;
     }
 
     /// <summary>

@@ -21,4 +21,9 @@ public class PerformanceManager
     {
         return (PerformanceLevel)PlayerPrefs.GetInt("Performance", (int)PerformanceLevel.Medium);
     }
+
+    public void SetCurrentPerFormanceLevel(PerformanceLevel level)
+    {
+        PlayerPrefs.SetInt("Performance", (int)level);
+    }
 }

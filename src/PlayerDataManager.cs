@@ -141,6 +141,37 @@ public static class PlayerDataManager
         return true;
     }
 
+    /// <summary>
+    /// Grants a reward of the lottery or the daily bonus.
+    /// </summary>
+    public static void AddReward(REWARDTYPE type, int count)
+    {
+        switch (type)
+        {
+            case REWARDTYPE.ANESTHETIC:
+                AddDrink(count);
+                break;
+            case REWARDTYPE.MOENY:
+                AddCoinsOne(count);
+                break;
+            case REWARDTYPE.GOLD:
+                AddConisTwo(count);
+                break;
+            case REWARDTYPE.COOLANT:
+                AddBattery(count);
+                break;
+            case REWARDTYPE.RELIVE:
+                AddSummoner(count);
+                break;
+            case REWARDTYPE.HUNTINGPASS:
+                AddEnergy(count);
+                break;
+            case REWARDTYPE.AUTOSHOT:
+                AddAutoShot(count);
+                break;
+        }
+    }
+
     #endregion
 
     #region energy
@@ -371,6 +402,32 @@ public static class PlayerDataManager
     public static void SaveFreeDataTimes()
     {
         PlayerPrefs.SetString("FreeDay", DateTime.UtcNow.ToString("yyyyMMdd"));
+    }
+
+    #endregion
+
+    #region daily bonus
+
+    /// <summary>
+    /// Today's bonus is not yet claimed.
+    /// </summary>
+    public static bool IsCanGetDailyBouns()
+    {
+        return PlayerPrefs.GetString("BounsDay", string.Empty) != DateTime.UtcNow.ToString("yyyyMMdd");
+    }
+
+    /// <summary>
+    /// How many daily bonuses were claimed; the next one is that day of the seven.
+    /// </summary>
+    public static int GetDailyBounsCount()
+    {
+        return PlayerPrefs.GetInt("BounsCount", 0);
+    }
+
+    public static void SaveDailyBouns()
+    {
+        PlayerPrefs.SetString("BounsDay", DateTime.UtcNow.ToString("yyyyMMdd"));
+        PlayerPrefs.SetInt("BounsCount", GetDailyBounsCount() + 1);
     }
 
     #endregion

@@ -200,8 +200,18 @@ public class UIMainMenuObject : UIObject
     }
 
 
+    /// <summary>
+    /// Opens the daily bonus by itself once per run while today's is unclaimed; true then, so the
+    /// wheel waits.
+    /// </summary>
     private bool ShowSevenDayBouns()
     {
+        if (!isShowBouns && PlayerDataManager.IsCanGetDailyBouns())
+        {
+            isShowBouns = true;
+            GoNextState("UIDailyBouns");
+            return true;
+        }
         return false;
     }
 
@@ -288,6 +298,7 @@ public class UIMainMenuObject : UIObject
 
     public void ClickBouns()
     {
+        GoNextState("UIDailyBouns");
     }
 
     private bool isHelp;
@@ -295,9 +306,9 @@ public class UIMainMenuObject : UIObject
     private void Update()
     {
         // time is never changed here, so the check only waits until play time passes 2 seconds,
-        // then runs every frame the other conditions hold.
+        // then runs every frame the other conditions hold and the menu takes input.
         if (Time.time - time > 2f && !SingletonUnity<UIManager>.Instance.IsHaveDialog() && !isHelp
-            && !ShowSevenDayBouns() )
+            && getCurrentState().Enable && !ShowSevenDayBouns() )
         {
             ShowLottery();
         }

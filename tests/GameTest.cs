@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
         Messager.OnStartRocketAction = null;
         Messager.OnExplosionAction = null;
         UIMainMenuObject.isFreeTimesShow = false;
+        UIMainMenuObject.isShowBouns = false;
         PlayerDataManager.gameAllTimes = 0;
         PlayerDataManager.gameTime = 0;
         PlayerDataManager.loadingStartTime = 0;
@@ -45,15 +46,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// A player past every tutorial who has used today's free spin, plus the given values, as the
-    /// PlayerPrefs.txt of the run.
+    /// A player past every tutorial who has used today's free spin and claimed today's bonus, plus
+    /// the given values, as the PlayerPrefs.txt of the run.
     /// </summary>
     protected void SavedPlayer(params string[] lines)
     {
+        string today = DateTime.UtcNow.ToString("yyyyMMdd");
         string[] player =
         {
             "BaseGuide=1", "SecondGuide=1", "RifleGuide=1", "ThermalGuide=1", "DrinkGuide=1", "AutoShotGuide=1",
-            "BatteryGuide=1", "FreeTimes=0", "FreeDay=" + DateTime.UtcNow.ToString("yyyyMMdd")
+            "BatteryGuide=1", "FreeTimes=0", "FreeDay=" + today, "BounsDay=" + today
         };
         File.WriteAllLines("PlayerPrefs.txt", player.Concat(lines));
     }

@@ -58,9 +58,12 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void ANewPlayerSeesTheLotteryOnceAndPlayStartsTheTutorialHunt()
+    public void ANewPlayerSeesTheDailyBonusAndTheLotteryOnceAndPlayStartsTheTutorialHunt()
     {
         StartMenu();
+        Assert.Equal("UIDailyBouns", Screen());
+        Click("daily_bouns_close_button_bk");
+        Host.Wait(3);
         Assert.Equal("UILottery", Screen());
         // The waiting guide step holds Escape back; the top bar's back button still works.
         Host.Key(KeyCode.Escape);
@@ -153,5 +156,108 @@ public class MenuTests : GameTest
         Click("ui_top_menu_hunting_pass_bk");
         Assert.True(Shown("HuntingPassDialog"));
         Assert.Equal(HuntingPassDialog.Price.ToString(), Text("priceLabel"));
+    }
+
+    [Fact]
+    public void TheExitDialogClosesOnNoOpensMoreGamesAndQuitsOnYes()
+    {
+        SavedPlayer();
+        StartMenu();
+        Host.Key(KeyCode.Escape);
+        Assert.True(Shown("UICloseDialog"));
+        Click("No");
+        Assert.False(Shown("UICloseDialog"));
+        Assert.False(Manager().IsHaveDialog());
+        Click("main_menu_play_button_bk");
+        Host.Wait(1);
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1);
+        Assert.Equal("UIMainMenu", Screen());
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1);
+        Assert.Equal(0f, Host.Find("MoreGameAnchor").GetComponent<UIAnchor>().relativeOffset.y);
+        Click("MoreGame");
+        Assert.Equal("more games", AdsService.Showing);
+        Assert.False(UnityHost.HasQuit);
+        Click("Yes");
+        Assert.True(UnityHost.HasQuit);
+    }
+
+    [Fact]
+    public void OnANewDayTheDailyBonusOpensByItselfAndGrantsTodaysRewardOnce()
+    {
+        SavedPlayer("BounsDay=" + DateTime.UtcNow.AddDays(-1).ToString("yyyyMMdd"), "BounsCount=1");
+        StartMenu();
+        Assert.Equal("UIDailyBouns", Screen());
+        Assert.False(Shown("UITopMenu"));
+        Assert.Equal("Day 2", Text("TodayLabel"));
+        Assert.Equal("x300", Text("DayNumLabel[0]"));
+        Click("daily_bouns_get_button_bk");
+        Assert.Equal(2, PlayerDataManager.GetCurrentDrink());
+        Assert.Equal("x1", Text("NumLabel"));
+        Assert.Equal("UI_icon_sleep", Host.Find("IconSprite").GetComponent<UISprite>().spriteName);
+        Click("Yes");
+        Assert.False(Host.Click("daily_bouns_get_button_bk"));
+        Click("daily_bouns_close_button_bk");
+        Host.Wait(3);
+        Assert.Equal("UIMainMenu", Screen());
+        Click("main_menu_daily_bouns_button_bk");
+        Host.Wait(1);
+        Assert.Equal("Day 2", Text("TodayLabel"));
+        Assert.False(Host.Click("daily_bouns_get_button_bk"));
+        Assert.Equal(2, PlayerDataManager.GetCurrentDrink());
+    }
+
+    [Fact]
+    public void SettingsSetThePerformanceLevelThatTheHuntUses()
+    {
+        SavedPlayer();
+        StartMenu();
+        Click("ui_top_menu_options_button_bk");
+        Host.Wait(1);
+        Assert.Equal("Medium", Text("PerformanceLabel"));
+        Click("setting_low_button_bk");
+        Assert.Equal("Low", Text("PerformanceLabel"));
+        Click("setting_close_button_bk");
+        Host.Wait(1);
+        Assert.Equal("UIMainMenu", Screen());
+        Game().StartHunt(DataManager.GetLevelData("Level02"));
+        Host.Wait(0.5f);
+        Host.Tap();
+        Assert.False(Shown("UIInfraredGameObject"));
+        Host.Key(KeyCode.A);
+        Host.Key(KeyCode.A);
+        Assert.Equal("Deer 1/2", Text("UILabelshowObjectData"));
+        Assert.DoesNotContain(UnityHost.Objects, o => o.name == "Blood_FX(Clone)");
+    }
+
+    [Fact]
+    public void AchievementsListTheirCountsAgainstTheirTargets()
+    {
+        SavedPlayer("Achievement_Battery=3");
+        StartMenu();
+        Click("main_menu_achievement_button_bk");
+        Host.Wait(1);
+        Assert.Equal("Stunner", Text("AchievementNameLabel[0]"));
+        Assert.Equal("0/1", Text("AchievementCountLabel[0]"));
+        Assert.Equal("Night Owl", Text("AchievementNameLabel[2]"));
+        Assert.Equal("1/1", Text("AchievementCountLabel[2]"));
+    }
+
+    [Fact]
+    public void SpecialOffersListThePackagesWithTimeLeftAndBuyThroughTheStore()
+    {
+        SavedPlayer();
+        StartMenu();
+        Click("ui_top_menu_special_offer_bk");
+        Host.Wait(1);
+        Assert.Equal("starter_package", Text("PackageNameLabel[0]"));
+        Assert.StartsWith("71:5", Text("LeftTimeLabel[0]"));
+        Click("BuyButton[0]");
+        Assert.Equal(new[] { "starter_package" }, BillingService.Requests);
+        Assert.False(Manager().IsHaveDialog());
+        BillingService.AnswerPaidForTest(true);
+        Click("BuyButton[0]");
+        Assert.True(Shown("BuyItemObject"));
     }
 }

@@ -96,6 +96,9 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = string.Empty;
         public static string persistentDataPath => Directory.GetCurrentDirectory();
 
+        /// <summary>Ends the run: the host stops after this frame.</summary>
+        public static void Quit() => UnityHost.HasQuit = true;
+
         /// <summary>Done at the end of the frame, as Unity does.</summary>
         public static void LoadLevel(string name) => Engine.loads.Add((name, new AsyncOperation(), false));
 
@@ -276,6 +279,9 @@ namespace UnityEngine
 
         public static IReadOnlyList<string> Errors => Engine.errors;
 
+        /// <summary>The game called Application.Quit.</summary>
+        public static bool HasQuit { get; internal set; }
+
         public static void Scene(string name, Action build) => scenes[name] = build;
 
         public static void Frame(float deltaTime) => Engine.Frame(deltaTime);
@@ -298,6 +304,7 @@ namespace UnityEngine
             scenes.Clear();
             Time.Reset(); Input.Reset(); PlayerPrefs.Forget();
             Application.loadedLevelName = string.Empty;
+            HasQuit = false;
             RenderSettings.fog = true;
             RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f);
             LightmapSettings.lightmaps = new[] { new LightmapData() };
