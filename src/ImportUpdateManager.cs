@@ -28,6 +28,29 @@ public class ImportUpdateManager
     {
         List<UpdateWeaponInfo> infos = GetWeaponInfos();
         infos.RemoveAll(i => i.TableName == info.TableName && i.Index == info.Index && i.FinishTicks == info.FinishTicks);
+        SaveWeaponInfos(infos);
+    }
+
+    /// <summary>
+    /// Puts a bought upgrade in the waiting list, due at finishTicks.
+    /// </summary>
+    public void AddWeaponInfo(string tableName, int index, long finishTicks)
+    {
+        List<UpdateWeaponInfo> infos = GetWeaponInfos();
+        infos.Add(new UpdateWeaponInfo { TableName = tableName, Index = index, FinishTicks = finishTicks });
+        SaveWeaponInfos(infos);
+    }
+
+    /// <summary>
+    /// An upgrade of that type is on its way to the weapon.
+    /// </summary>
+    public bool IsWaiting(string tableName, int index)
+    {
+        return GetWeaponInfos().Exists(i => i.TableName == tableName && i.Index == index);
+    }
+
+    private void SaveWeaponInfos(List<UpdateWeaponInfo> infos)
+    {
         List<string> entries = infos.ConvertAll(i => i.TableName + "," + i.Index + "," + i.FinishTicks);
         PlayerPrefs.SetString("ImportUpdate", string.Join(";", entries.ToArray()));
     }

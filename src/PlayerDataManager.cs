@@ -311,6 +311,9 @@ public static class PlayerDataManager
     public static string GetCurrentUseBoat() { return PlayerPrefs.GetString("UseBoat", boatFirstName); }
     public static string GetCurrentUseTruck() { return PlayerPrefs.GetString("UseTruck", truckFirstName); }
     public static string GetCurrentUseVision() { return PlayerPrefs.GetString("UseVision", visionFirstName); }
+    public static void SetCurrentUseBoat(string name) { PlayerPrefs.SetString("UseBoat", name); }
+    public static void SetCurrentUseTruck(string name) { PlayerPrefs.SetString("UseTruck", name); }
+    public static void SetCurrentUseVision(string name) { PlayerPrefs.SetString("UseVision", name); }
 
     /// <summary>
     /// Bit 0: owned; then four bits per upgrade type, the steps bought of it.

@@ -59,6 +59,8 @@ public class WeaponData
     public float Shake;
     public int magazineCapacity;
     public int cost;
+    /// <summary>An upgrade step's seconds from its purchase to its arrival.</summary>
+    public float waitTime;
     public float batteryLife;
     public float loadSpeed;
     public float PutOnTime;

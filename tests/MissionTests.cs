@@ -77,6 +77,10 @@ public class MissionTests : GameTest
         Click("choose_weapon_require_button_bk");
         Host.Wait(1);
         Assert.Equal("UIStore", Screen());
+        // The store opens at the rocket whose full upgrade meets the level.
+        Assert.Equal("Rocket01", Singleton<WeaponIntelligenceCheckManager>.Instance.ChangeWeaponName);
+        Assert.Equal("Rocket01", Text("NameLabel[0]"));
+        Assert.Equal("BT_Tabselected", Host.Find("ItemBackSprite[0]").GetComponent<UISprite>().spriteName);
     }
 
     [Fact]
