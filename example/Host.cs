@@ -88,7 +88,6 @@ public static class Host
         root.AddComponent<UILoadControl>().currentSceneName = level.ScenceName;
         GameObject allTest = new GameObject("AllTest");
         allTest.transform.parent = root.transform;
-        new GameObject("TestPanel").transform.parent = allTest.transform;
         GameObject mask = new GameObject("BlackMaskObject");
         mask.transform.parent = root.transform;
         UIGameManager manager = root.AddComponent<UIGameManager>();

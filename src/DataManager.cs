@@ -36,43 +36,88 @@ public static class DataManager
     {
         GetWeaponTables();
         List<string> names = null;
-        weaponClasses.TryGetValue(type, out names);
-        return names ?? new List<string>();
+        if (!weaponClasses.TryGetValue(type, out names))
+        {
+            names = new List<string>();
+        }
+        return names;
     }
 
     public static AnimalData GetAnimData(AnimalType type)
     {
-        return Animals().Find(a => a.animalType == type);
+        if (animals == null)
+        {
+            animals = Load<AnimalData>("Animals");
+        }
+        for (int i = 0; i < animals.Count; i++)
+        {
+            if (animals[i].animalType == type)
+            {
+                return animals[i];
+            }
+        }
+        return null;
     }
 
     public static RegionData GetRegionData(string regionName)
     {
-        return GetRegionDataList().Find(r => r.RegionName == regionName);
+        List<RegionData> list = GetRegionDataList();
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].RegionName == regionName)
+            {
+                return list[i];
+            }
+        }
+        return null;
     }
 
     public static List<RegionData> GetRegionDataList()
     {
-        return regions ?? (regions = Load<RegionData>("Regions"));
+        if (regions == null)
+        {
+            regions = Load<RegionData>("Regions");
+        }
+        return regions;
     }
 
     public static List<LevelData> GetLevelDataList(string regionName)
     {
-        return Levels().FindAll(l => l.RegionName == regionName);
-    }
-
-    public static LevelData GetLevelData(string levelName)
-    {
-        return Levels().Find(l => l.LevelName == levelName);
+        if (levels == null)
+        {
+            levels = Load<LevelData>("Levels");
+        }
+        List<LevelData> list = new List<LevelData>();
+        for (int i = 0; i < levels.Count; i++)
+        {
+            if (levels[i].RegionName == regionName)
+            {
+                list.Add(levels[i]);
+            }
+        }
+        return list;
     }
 
     public static List<PackageData> GetPackageDataList()
     {
-        return packages ?? (packages = Load<PackageData>("Packages"));
+        if (packages == null)
+        {
+            packages = Load<PackageData>("Packages");
+        }
+        return packages;
     }
 
     public static PackageData GetTipsPackageData()
     {
-        return GetPackageDataList().Find(p => p.isTips);
+        List<PackageData> list = GetPackageDataList();
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].isTips)
+            {
+                return list[i];
+            }
+        }
+        return null;
     }
 
     public static TipsData GetTipsData(bool isRandom)
@@ -81,12 +126,20 @@ public static class DataManager
         {
             tips = Load<TipsData>("Tips");
         }
-        return isRandom ? tips[UnityEngine.Random.Range(0, tips.Count)] : tips[0];
+        if (isRandom)
+        {
+            return tips[UnityEngine.Random.Range(0, tips.Count)];
+        }
+        return tips[0];
     }
 
     public static List<AchievementData> GetAchievementDataList()
     {
-        return achievements ?? (achievements = Load<AchievementData>("Achievements"));
+        if (achievements == null)
+        {
+            achievements = Load<AchievementData>("Achievements");
+        }
+        return achievements;
     }
 
     /// <summary>
@@ -119,16 +172,6 @@ public static class DataManager
             weaponTables = WeaponTableData.GetAllTables(Load<WeaponData>("Weapons"), out weaponClasses);
         }
         return weaponTables;
-    }
-
-    private static List<LevelData> Levels()
-    {
-        return levels ?? (levels = Load<LevelData>("Levels"));
-    }
-
-    private static List<AnimalData> Animals()
-    {
-        return animals ?? (animals = Load<AnimalData>("Animals"));
     }
 
     private static List<T> Load<T>(string table) where T : new()

@@ -121,7 +121,7 @@ public class LevelManager
         {
             foreach (Animal a in new List<Animal>(ListedUnity<Animal>.ALL))
             {
-                a.Notify(1, null);
+                a.Notify(Animal.NoticeAlert, null);
             }
         }
     }

@@ -13,8 +13,7 @@ public class PerformanceManager
         LOW_0,
         LOW_1,
         Low,
-        Medium,
-        High
+        Medium
     }
 
     public PerformanceLevel GetCurrentPerFormanceLevel()

@@ -102,14 +102,45 @@ public static class PlayerDataManager
 
     #region items
 
-    public static int GetCurrentDrink() { return PlayerPrefs.GetInt("Drink", 1); }
-    public static int GetCurrentBattery() { return PlayerPrefs.GetInt("Battery", 1); }
-    public static int GetCurrentAutoShot() { return PlayerPrefs.GetInt("AutoShot", 1); }
-    public static int GetSummoner() { return PlayerPrefs.GetInt("Summoner", 0); }
-    public static void AddDrink(int count) { PlayerPrefs.SetInt("Drink", GetCurrentDrink() + count); }
-    public static void AddBattery(int count) { PlayerPrefs.SetInt("Battery", GetCurrentBattery() + count); }
-    public static void AddAutoShot(int count) { PlayerPrefs.SetInt("AutoShot", GetCurrentAutoShot() + count); }
-    public static void AddSummoner(int count) { PlayerPrefs.SetInt("Summoner", GetSummoner() + count); }
+    public static int GetCurrentDrink()
+    {
+        return PlayerPrefs.GetInt("Drink", 1);
+    }
+
+    public static int GetCurrentBattery()
+    {
+        return PlayerPrefs.GetInt("Battery", 1);
+    }
+
+    public static int GetCurrentAutoShot()
+    {
+        return PlayerPrefs.GetInt("AutoShot", 1);
+    }
+
+    public static int GetSummoner()
+    {
+        return PlayerPrefs.GetInt("Summoner", 0);
+    }
+
+    public static void AddDrink(int count)
+    {
+        PlayerPrefs.SetInt("Drink", GetCurrentDrink() + count);
+    }
+
+    public static void AddBattery(int count)
+    {
+        PlayerPrefs.SetInt("Battery", GetCurrentBattery() + count);
+    }
+
+    public static void AddAutoShot(int count)
+    {
+        PlayerPrefs.SetInt("AutoShot", GetCurrentAutoShot() + count);
+    }
+
+    public static void AddSummoner(int count)
+    {
+        PlayerPrefs.SetInt("Summoner", GetSummoner() + count);
+    }
 
     public static bool UseCurrentDrink()
     {
@@ -276,21 +307,80 @@ public static class PlayerDataManager
 
     #region guides
 
-    public static bool GetBaseGuideState() { return GetFlag("BaseGuide"); }
-    public static void SetBaseGuideState(bool state) { SetFlag("BaseGuide", state); }
-    public static bool GetSecondGuideState() { return GetFlag("SecondGuide"); }
-    public static void SetSecondGuideState(bool state) { SetFlag("SecondGuide", state); }
-    public static bool GetRifleGuideState() { return GetFlag("RifleGuide"); }
-    public static void SetRifleGuideState(bool state) { SetFlag("RifleGuide", state); }
-    public static bool GetThermalGuideState() { return GetFlag("ThermalGuide"); }
-    public static void SetThermalGuideState(bool state) { SetFlag("ThermalGuide", state); }
-    public static bool GetDrinkGuideState() { return GetFlag("DrinkGuide"); }
-    public static void SetDrinkGuideState(bool state) { SetFlag("DrinkGuide", state); }
-    public static bool GetAutoShotGuideState() { return GetFlag("AutoShotGuide"); }
-    public static void SetAutoShotGuideState(bool state) { SetFlag("AutoShotGuide", state); }
-    public static bool GetBatteryGuideState() { return GetFlag("BatteryGuide"); }
-    public static void SetBatteryGuideState(bool state) { SetFlag("BatteryGuide", state); }
-    public static void SetMoreGameTips() { SetFlag("MoreGameTips", true); }
+    public static bool GetBaseGuideState()
+    {
+        return GetFlag("BaseGuide");
+    }
+
+    public static void SetBaseGuideState(bool state)
+    {
+        SetFlag("BaseGuide", state);
+    }
+
+    public static bool GetSecondGuideState()
+    {
+        return GetFlag("SecondGuide");
+    }
+
+    public static void SetSecondGuideState(bool state)
+    {
+        SetFlag("SecondGuide", state);
+    }
+
+    public static bool GetRifleGuideState()
+    {
+        return GetFlag("RifleGuide");
+    }
+
+    public static void SetRifleGuideState(bool state)
+    {
+        SetFlag("RifleGuide", state);
+    }
+
+    public static bool GetThermalGuideState()
+    {
+        return GetFlag("ThermalGuide");
+    }
+
+    public static void SetThermalGuideState(bool state)
+    {
+        SetFlag("ThermalGuide", state);
+    }
+
+    public static bool GetDrinkGuideState()
+    {
+        return GetFlag("DrinkGuide");
+    }
+
+    public static void SetDrinkGuideState(bool state)
+    {
+        SetFlag("DrinkGuide", state);
+    }
+
+    public static bool GetAutoShotGuideState()
+    {
+        return GetFlag("AutoShotGuide");
+    }
+
+    public static void SetAutoShotGuideState(bool state)
+    {
+        SetFlag("AutoShotGuide", state);
+    }
+
+    public static bool GetBatteryGuideState()
+    {
+        return GetFlag("BatteryGuide");
+    }
+
+    public static void SetBatteryGuideState(bool state)
+    {
+        SetFlag("BatteryGuide", state);
+    }
+
+    public static void SetMoreGameTips()
+    {
+        SetFlag("MoreGameTips", true);
+    }
 
     private static bool GetFlag(string key)
     {
@@ -306,14 +396,45 @@ public static class PlayerDataManager
 
     #region equipment and weapons
 
-    public static string GetCurrentUseWeapon() { return PlayerPrefs.GetString("UseWeapon", rifleFirstName); }
-    public static void SetCurrentUseWeapon(string name) { PlayerPrefs.SetString("UseWeapon", name); }
-    public static string GetCurrentUseBoat() { return PlayerPrefs.GetString("UseBoat", boatFirstName); }
-    public static string GetCurrentUseTruck() { return PlayerPrefs.GetString("UseTruck", truckFirstName); }
-    public static string GetCurrentUseVision() { return PlayerPrefs.GetString("UseVision", visionFirstName); }
-    public static void SetCurrentUseBoat(string name) { PlayerPrefs.SetString("UseBoat", name); }
-    public static void SetCurrentUseTruck(string name) { PlayerPrefs.SetString("UseTruck", name); }
-    public static void SetCurrentUseVision(string name) { PlayerPrefs.SetString("UseVision", name); }
+    public static string GetCurrentUseWeapon()
+    {
+        return PlayerPrefs.GetString("UseWeapon", rifleFirstName);
+    }
+
+    public static void SetCurrentUseWeapon(string name)
+    {
+        PlayerPrefs.SetString("UseWeapon", name);
+    }
+
+    public static string GetCurrentUseBoat()
+    {
+        return PlayerPrefs.GetString("UseBoat", boatFirstName);
+    }
+
+    public static string GetCurrentUseTruck()
+    {
+        return PlayerPrefs.GetString("UseTruck", truckFirstName);
+    }
+
+    public static string GetCurrentUseVision()
+    {
+        return PlayerPrefs.GetString("UseVision", visionFirstName);
+    }
+
+    public static void SetCurrentUseBoat(string name)
+    {
+        PlayerPrefs.SetString("UseBoat", name);
+    }
+
+    public static void SetCurrentUseTruck(string name)
+    {
+        PlayerPrefs.SetString("UseTruck", name);
+    }
+
+    public static void SetCurrentUseVision(string name)
+    {
+        PlayerPrefs.SetString("UseVision", name);
+    }
 
     /// <summary>
     /// Bit 0: owned; then four bits per upgrade type, the steps bought of it.
@@ -437,14 +558,45 @@ public static class PlayerDataManager
 
     #region hunt results
 
-    public static bool GetDoubelCashState() { return GetFlag("DoubleCash"); }
-    public static void SetDoubleCashState(bool state) { SetFlag("DoubleCash", state); }
-    public static int GetGameFaiure() { return PlayerPrefs.GetInt("Failure", 0); }
-    public static void SetGameFaiure(int count) { PlayerPrefs.SetInt("Failure", count); }
-    public static bool GetShowFiveStarState(int index) { return GetFlag("FiveStar" + index); }
-    public static void SetShowFiveStarState(int index) { SetFlag("FiveStar" + index, true); }
-    public static bool GetUseAgain() { return GetFlag("UseAgain"); }
-    public static void SetUseAgain(bool state) { SetFlag("UseAgain", state); }
+    public static bool GetDoubelCashState()
+    {
+        return GetFlag("DoubleCash");
+    }
+
+    public static void SetDoubleCashState(bool state)
+    {
+        SetFlag("DoubleCash", state);
+    }
+
+    public static int GetGameFaiure()
+    {
+        return PlayerPrefs.GetInt("Failure", 0);
+    }
+
+    public static void SetGameFaiure(int count)
+    {
+        PlayerPrefs.SetInt("Failure", count);
+    }
+
+    public static bool GetShowFiveStarState(int index)
+    {
+        return GetFlag("FiveStar" + index);
+    }
+
+    public static void SetShowFiveStarState(int index)
+    {
+        SetFlag("FiveStar" + index, true);
+    }
+
+    public static bool GetUseAgain()
+    {
+        return GetFlag("UseAgain");
+    }
+
+    public static void SetUseAgain(bool state)
+    {
+        SetFlag("UseAgain", state);
+    }
 
     #endregion
 

@@ -7,10 +7,8 @@ using Dorvotra.UI;
 /// </summary>
 public class UIEvent : MonoBehaviour
 {
-    public string value = string.Empty;
-
     void OnClick()
     {
-        SingletonUnity<UIEventHandler>.Instance.Send(UIEventType.Click, this, value);
+        SingletonUnity<UIEventHandler>.Instance.Send(UIEventType.Click, this, string.Empty);
     }
 }

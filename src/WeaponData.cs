@@ -7,7 +7,6 @@ public class WeaponData
     public enum WeaponType
     {
         Rifle = 0,
-        Shotgun = 1,
         Rocket = 2,
         UnderBarrel = 3,
         Boat = 4,

@@ -272,22 +272,18 @@ public class Sight : MonoBehaviour
     }
 }
 
-/// <summary>The crosshair: shown or hidden, its alpha, and whether an animal is in it.</summary>
+/// <summary>The crosshair: its alpha; showing it and marking an animal in it are drawing only.</summary>
 public class SightReticle : MonoBehaviour
 {
     public float Alpha = 1f;
     public float Angeldeg = 0.05f;
-    public bool Visible = true;
-    public bool IsTargetInSight;
 
     public void SetVisual(bool isVisible)
     {
-        Visible = isVisible;
     }
 
     public void TargetInSight(bool isInSight)
     {
-        IsTargetInSight = isInSight;
     }
 }
 
@@ -496,26 +492,19 @@ public class RocketControl : MonoBehaviour
     }
 }
 
-/// <summary>The menu's backdrop camera: looking at the scene, blurred, or at the weapon rack.</summary>
+/// <summary>The menu's backdrop camera: where it looks and its blur are drawing only.</summary>
 public class ShowCameraControl : SingletonUnity<ShowCameraControl>
 {
-    public bool IsLookScence;
-    public bool IsBlur;
-    public bool IsWeaponStore;
-
-    public void StartLookScence(bool isEnable) { IsLookScence = isEnable; }
-    public void BlurLookScene(bool isEnable) { IsBlur = isEnable; }
-    public void SetWeaponStore(bool isEnable) { IsWeaponStore = isEnable; }
+    public void StartLookScence(bool isEnable) { }
+    public void BlurLookScene(bool isEnable) { }
+    public void SetWeaponStore(bool isEnable) { }
 }
 
-/// <summary>The dark backdrop that fades in behind the menus.</summary>
+/// <summary>The dark backdrop that fades in behind the menus: drawing only.</summary>
 public class BlackAnimFadeInOutControl : SingletonUnity<BlackAnimFadeInOutControl>
 {
-    public bool IsShow;
-
     public void PlayAnim(bool isIn)
     {
-        IsShow = isIn;
     }
 }
 
@@ -528,12 +517,10 @@ public class UIShowWeaponModel : SingletonUnity<UIShowWeaponModel>
     public Action OnSmoothEnd;
     public LookWeaponState State;
     public string CurrentWeaponName = string.Empty;
-    public bool IsWeaponActive;
 
     public void CreateWeapon(WeaponTableData data, Vector3 position, Vector3 angle, float scale)
     {
         OnlyCreateWeapon(data, position, angle, scale);
-        IsWeaponActive = true;
     }
 
     public void OnlyCreateWeapon(WeaponTableData data, Vector3 position, Vector3 angle, float scale)
@@ -541,7 +528,7 @@ public class UIShowWeaponModel : SingletonUnity<UIShowWeaponModel>
         CurrentWeaponName = data.BaseData.tableName;
     }
 
-    public void SetWeaponActive(bool isActive) { IsWeaponActive = isActive; }
+    public void SetWeaponActive(bool isActive) { }
     public void SetSmooth(LookWeaponState state) { State = state; }
     public void InitSmoothFinger(Vector3 position, Vector3 angle) { State = LookWeaponState.SMOOTH_STATE; }
     public void StopSmooth(Vector3 position, Vector3 angle) { State = LookWeaponState.WAIT_STATE; }
@@ -567,29 +554,23 @@ public class InfraredManager : MonoBehaviour
 {
     public enum ViewMode { Normal, Infrared }
 
-    public enum ShaderType { Environment, Infrared }
+    public enum ShaderType { Environment }
 
     public ShaderType mCurrentShader;
 }
 
-/// <summary>The scene lighting under the menus.</summary>
+/// <summary>The scene lighting under the menus: drawing only.</summary>
 public class LightCullMask : SingletonUnity<LightCullMask>
 {
-    public bool IsAmbientOpen;
-
     public void SetAmbientColor(bool open)
     {
-        IsAmbientOpen = open;
     }
 }
 
-/// <summary>A shooting-range target: counts its hits.</summary>
+/// <summary>A shooting-range target's swing when hit: motion only.</summary>
 public class SampleHarmonic : MonoBehaviour
 {
-    public int HitCount;
-
     public void Hit(WeaponData weaponData)
     {
-        HitCount++;
     }
 }

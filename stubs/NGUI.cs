@@ -50,11 +50,10 @@ public class UIButton : MonoBehaviour
 public class UIButtonMessage : MonoBehaviour
 {
     public string functionName = string.Empty;
-    public GameObject target;
 
     void OnClick()
     {
-        GameObject receiver = target;
+        GameObject receiver = null;
         for (Transform t = transform; receiver == null && t != null; t = t.parent)
         {
             foreach (MonoBehaviour mb in t.GetComponents<MonoBehaviour>())

@@ -70,9 +70,14 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts a level's scene, as a hunt does, and starts the hunt with a tap.</summary>
     protected static void StartHunt(string levelName)
     {
-        Host.Start(DataManager.GetLevelData(levelName).ScenceName);
+        Host.Start(Level(levelName).ScenceName);
         Host.Wait(0.5f);
         Host.Tap();
+    }
+
+    protected static LevelData Level(string levelName)
+    {
+        return DataManager.GetLevelDataList("Forest").Find(l => l.LevelName == levelName);
     }
 
     protected static string Screen()

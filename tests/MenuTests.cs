@@ -221,7 +221,7 @@ public class MenuTests : GameTest
         Click("setting_close_button_bk");
         Host.Wait(1);
         Assert.Equal("UIMainMenu", Screen());
-        Game().StartHunt(DataManager.GetLevelData("Level02"));
+        Game().StartHunt(Level("Level02"));
         Host.Wait(0.5f);
         Host.Tap();
         Assert.False(Shown("UIInfraredGameObject"));

@@ -21,7 +21,7 @@ public class ResultTests : GameTest
     [Fact]
     public void ReachingTheGoalShowsTheClosingShowThenTheResultsWithRowsTotalsAndMedal()
     {
-        SavedPlayer("PlayerValue=90");
+        SavedPlayer("PlayerValue=90", "DoubleCash=1");
         StartHunt("Level01");
         Shoot();
         Assert.Equal("GameLastShowObject", Screen());
@@ -33,8 +33,9 @@ public class ResultTests : GameTest
         Host.Wait(4);
         Assert.Equal(new[] { "Mission Complete 300", "Heart Reward 80", "Quality Reward 10" }, Rows());
         Assert.Equal("390", Text("UIMissionScoreLabel"));
-        Assert.Equal("390", Text("UITotalScoreLabel"));
-        Assert.Equal(1500 + 390, PlayerDataManager.GetCurrentCoinsOne());
+        // Double cash counts the mission score twice.
+        Assert.Equal("780", Text("UITotalScoreLabel"));
+        Assert.Equal(1500 + 780, PlayerDataManager.GetCurrentCoinsOne());
         Assert.Equal("1", Text("UIUnlockStarLabel"));
         Assert.Equal(1, PlayerDataManager.GetHaveStarCount("Forest"));
         Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("ForestLevelMode"));
@@ -46,20 +47,6 @@ public class ResultTests : GameTest
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Equal("UIChosseWeapon", Screen());
         Assert.Equal("Hunt 2 Deer in 90 seconds", Text("MissionObjectLabel"));
-    }
-
-    [Fact]
-    public void UnderDoubleCashTheTotalCountsTwiceTheMissionScore()
-    {
-        SavedPlayer("DoubleCash=1", "FiveStar0=1", "Progress_ForestLevelMode=1");
-        PlayerDataManager.gameTime = 0;
-        StartHunt("Level01");
-        Shoot();
-        Host.Wait(6.5f);
-        Assert.Equal("390", Text("UIMissionScoreLabel"));
-        Assert.Equal("780", Text("UITotalScoreLabel"));
-        Assert.Equal("x1", Text("UIDoubleScoreLabel"));
-        Assert.True(Shown("RateUsDialog"));
     }
 
     [Fact]

@@ -98,7 +98,7 @@ public class RuleTests : GameTest
     {
         PlayerDataManager.SetDoubleCashState(true);
         new GameObject("manager").AddComponent<TestManager>();
-        LevelManager levelManager = new LevelManager { CurrentLevelData = DataManager.GetLevelData("Level06") };
+        LevelManager levelManager = new LevelManager { CurrentLevelData = Level("Level06") };
         levelManager.StartLevel();
         Animal hare = new GameObject("hare").AddComponent<Animal>();
         hare.Init(AnimalType.Hare);
@@ -122,7 +122,7 @@ public class RuleTests : GameTest
     [Fact]
     public void MissedShotsRaiseTheVigilanceUntilTheAnimalsAreAlerted()
     {
-        LevelManager levelManager = new LevelManager { CurrentLevelData = DataManager.GetLevelData("Level02") };
+        LevelManager levelManager = new LevelManager { CurrentLevelData = Level("Level02") };
         levelManager.StartLevel();
         Animal deer = new GameObject("deer").AddComponent<Animal>();
         deer.Init(AnimalType.Deer);

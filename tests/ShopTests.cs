@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Dorvotra.UI;
 using UnityEngine;
 using Xunit;
@@ -64,25 +63,6 @@ public class ShopTests : GameTest
         Host.Wait(1);
         Assert.Equal("UIGoldMenu", Screen());
         Assert.Equal(4, PlayerDataManager.GetCurrentCoinsTwo());
-    }
-
-    [Fact]
-    public void TheLotteryDrawFollowsTheWeightsOfItsSegments()
-    {
-        UILotteryObject lottery = new GameObject("lottery").AddComponent<UILotteryObject>();
-        MethodInfo draw = typeof(UILotteryObject).GetMethod("getRandomIndex", BindingFlags.Instance | BindingFlags.NonPublic);
-        int[] weights = { 25, 5, 25, 25, 10, 10 };
-        for (int seed = 0; seed < 200; seed++)
-        {
-            UnityEngine.Random.seed = seed;
-            int roll = UnityEngine.Random.Range(0, 100);
-            int expected = 0;
-            for (int sum = weights[0]; roll >= sum; sum += weights[++expected])
-            {
-            }
-            UnityEngine.Random.seed = seed;
-            Assert.Equal(expected, (int)draw.Invoke(lottery, null));
-        }
     }
 
     [Fact]

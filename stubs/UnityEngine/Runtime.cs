@@ -35,7 +35,7 @@ namespace UnityEngine
 
     public enum KeyCode { None, A, Escape }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended, Canceled }
 
     public struct Touch
     {
@@ -144,12 +144,9 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value ?? string.Empty;
-        public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Key + "=" + kv.Value));
         internal static void Forget() => values = null;
     }
@@ -216,11 +213,12 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public Vector3 force, torque;
+        /// <summary>The force added; the spin that torque gives is not kept.</summary>
+        public Vector3 force;
         public void AddForce(float x, float y, float z) => force += new Vector3(x, y, z);
         public void AddRelativeForce(float x, float y, float z) => force += transform.rotation * new Vector3(x, y, z);
-        public void AddTorque(float x, float y, float z) => torque += new Vector3(x, y, z);
-        public void AddRelativeTorque(float x, float y, float z) => torque += transform.rotation * new Vector3(x, y, z);
+        public void AddTorque(float x, float y, float z) { }
+        public void AddRelativeTorque(float x, float y, float z) { }
     }
 
     public class Material
