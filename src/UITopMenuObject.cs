@@ -227,6 +227,7 @@ public class UITopMenuObject : SingletonUnity<UITopMenuObject> {
                 NGUITools.SetActive(BackButtonObject, false);
                 NGUITools.SetActive(MenuInfoStateObject, false);
                 NGUITools.SetActive(SpecialOfferObject, true);
+                NGUITools.SetActive(OptionObject, true);
                 NGUITools.SetActive(MenuShowObject, false);
                 break;
             case "UIDailyBouns":

@@ -127,10 +127,11 @@ public class MenuTests : GameTest
         Host.Wait(1);
         Assert.Equal("4500", Text("UICoinsOneLabel"));
 
+        // The options button comes back on the main menu after a screen that hides it.
         string[][] buttons =
         {
-            new[] { "ui_top_menu_options_button_bk", "UISetting" },
             new[] { "ui_top_menu_gold_bk", "UIGoldMenu" },
+            new[] { "ui_top_menu_options_button_bk", "UISetting" },
             new[] { "ui_top_menu_coins_bk", "UIMoneyMenu" },
             new[] { "ui_top_menu_special_offer_bk", "UISpecialMenu" },
         };
