@@ -28,7 +28,7 @@ public class UICloseDialog : Dialog
 		isShow = true;
 		changeAnim = 0;
 		startTime = Time.realtimeSinceStartup;
-		UIAnchor[] anchors = { NameLabelAnchor, YesAnchor, NoAnchor, MoreGameAnchor };
+		anchors = new UIAnchor[] { NameLabelAnchor, YesAnchor, NoAnchor, MoreGameAnchor };
 		for (int i = 0; i < anchors.Length; i++)
 		{
 			anchors[i].relativeOffset = new Vector2(anchors[i].relativeOffset.x, -1f);
@@ -46,6 +46,8 @@ public class UICloseDialog : Dialog
 	/// The anchor now sliding in: 0 the label, 1 to 3 the buttons; -1 when none is.
 	/// </summary>
 	int changeAnim = -1;
+
+	private UIAnchor[] anchors;
 	
 	/// <summary>
 	/// Each anchor takes 0.15 s of real time, so the dialog also opens in a paused game.
@@ -56,7 +58,6 @@ public class UICloseDialog : Dialog
 		{
 			return;
 		}
-		UIAnchor[] anchors = { NameLabelAnchor, YesAnchor, NoAnchor, MoreGameAnchor };
 		float t = Mathf.Clamp01((Time.realtimeSinceStartup - startTime) / 0.15f);
 		anchors[changeAnim].relativeOffset = new Vector2(anchors[changeAnim].relativeOffset.x, t - 1f);
 		if (t >= 1f)
