@@ -173,7 +173,7 @@ public static class PlayerDataManager
     }
 
     /// <summary>
-    /// Grants a reward of the lottery or the daily bonus.
+    /// Grants a daily bonus reward.
     /// </summary>
     public static void AddReward(REWARDTYPE type, int count)
     {

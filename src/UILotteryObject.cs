@@ -256,11 +256,35 @@ public class UILotteryObject : UIObject
     }
 
     /// <summary>
-    /// Grants the prize for the segment picked at spin start.
+    /// Grants the prize for the segment picked at spin start; a type with no case here is awarded
+    /// nothing.
     /// </summary>
     private void AddBouns()
     {
-        PlayerDataManager.AddReward(rewardType[index], rewardInfo[index]);
+        switch (rewardType[index])
+        {
+            case REWARDTYPE.ANESTHETIC:
+                PlayerDataManager.AddDrink(rewardInfo[index]);
+                break;
+            case REWARDTYPE.MOENY:
+                PlayerDataManager.AddCoinsOne(rewardInfo[index]);
+                break;
+            case REWARDTYPE.GOLD:
+                PlayerDataManager.AddConisTwo(rewardInfo[index]);
+                break;
+            case REWARDTYPE.COOLANT:
+                PlayerDataManager.AddBattery(rewardInfo[index]);
+                break;
+            case REWARDTYPE.RELIVE:
+                PlayerDataManager.AddSummoner(rewardInfo[index]);
+                break;
+            case REWARDTYPE.HUNTINGPASS:
+                PlayerDataManager.AddEnergy(rewardInfo[index]);
+                break;
+            case REWARDTYPE.AUTOSHOT:
+                PlayerDataManager.AddAutoShot(rewardInfo[index]);
+                break;
+        }
     }
 
     /// <summary>
