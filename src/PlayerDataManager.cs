@@ -377,6 +377,11 @@ public static class PlayerDataManager
         SetFlag("BatteryGuide", state);
     }
 
+    public static bool GetMoreGameTips()
+    {
+        return GetFlag("MoreGameTips");
+    }
+
     public static void SetMoreGameTips()
     {
         SetFlag("MoreGameTips", true);

@@ -20,8 +20,15 @@ public class UIMainMenuObject : UIObject
     public static bool isShowBouns = false;
 
 
+    /// <summary>
+    /// The badges show while today's bonus is unclaimed, a free spin is left and the more-games page
+    /// was never opened.
+    /// </summary>
     private void InitMainMenu()
     {
+        UIDailyBounsTipsObject.SetActiveRecursively(PlayerDataManager.IsCanGetDailyBouns());
+        UILotteryTipsObject.SetActiveRecursively(PlayerDataManager.GetCurrentFreeTimes() > 0);
+        ShowMoreGameTips();
     }
 
 
@@ -197,6 +204,7 @@ public class UIMainMenuObject : UIObject
 
     private void ShowMoreGameTips()
     {
+        UIMoreGameTips.SetActiveRecursively(!PlayerDataManager.GetMoreGameTips());
     }
 
 

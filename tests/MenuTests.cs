@@ -10,7 +10,7 @@ public class MenuTests : GameTest
     [Fact]
     public void MenuStartShowsATipWhileLoadingThenTheMainMenuWithTheTopBar()
     {
-        SavedPlayer("CoinsOne=2500", "CoinsTwo=40", "PlayerValue=250", "Energy=12");
+        SavedPlayer("CoinsOne=2500", "CoinsTwo=40", "PlayerValue=250", "Energy=12", "MoreGameTips=1");
         Host.Start();
         Assert.Equal("UILoading", Screen());
         Assert.False(Shown("BackButtonObject"));
@@ -24,6 +24,7 @@ public class MenuTests : GameTest
         Assert.Equal("Level 3", Text("UILevelLabel"));
         Assert.Equal("12/15", Text("UIEnerguLabel"));
         Assert.Equal(AudioManager.MenuMusic, SingletonDontDestoryUnity<AudioManager>.Instance.CurrentMusic);
+        Assert.False(Shown("UIDailyBounsTipsObject") || Shown("UILotteryTipsObject") || Shown("UIMoreGameTips"));
         Assert.Empty(UnityHost.Errors);
     }
 
@@ -60,7 +61,10 @@ public class MenuTests : GameTest
     [Fact]
     public void ANewPlayerSeesTheDailyBonusAndTheLotteryOnceAndPlayStartsTheTutorialHunt()
     {
-        StartMenu();
+        Host.Start();
+        Host.Wait(1.5f);
+        Assert.True(Shown("UIDailyBounsTipsObject") && Shown("UILotteryTipsObject") && Shown("UIMoreGameTips"));
+        Host.Wait(1.5f);
         Assert.Equal("UIDailyBouns", Screen());
         Click("daily_bouns_close_button_bk");
         Host.Wait(3);
@@ -202,6 +206,7 @@ public class MenuTests : GameTest
         Click("daily_bouns_close_button_bk");
         Host.Wait(3);
         Assert.Equal("UIMainMenu", Screen());
+        Assert.False(Shown("UIDailyBounsTipsObject"));
         Click("main_menu_daily_bouns_button_bk");
         Host.Wait(1);
         Assert.Equal("Day 2", Text("TodayLabel"));

@@ -50,6 +50,9 @@ public class ShopTests : GameTest
         Click("Yes");
         Assert.True(Shown("NeedBuyTurnObject"));
         Assert.Equal("10", Text("BuyConisLabel"));
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(1);
+        Assert.False(Shown("UILotteryTipsObject"));
     }
 
     [Fact]
