@@ -238,7 +238,7 @@ public class UIMainMenuManager : UIManager
 
     /// <summary>
     /// Applies a finished weapon upgrade: removes the pending entry, raises that upgrade slot by
-    /// one, saves it, and delays the next notice 2.5 seconds.
+    /// one, saves it, tells the open screen, and delays the next notice 2.5 seconds.
     /// </summary>
     public void UpdateWeaponWaitTimeOk(object type)
     {
@@ -250,6 +250,7 @@ public class UIMainMenuManager : UIManager
         long newValue = PlayerDataManager.SetUpgrade(weaponState, currentInfo.Index, oldIndex + 1);
 
         PlayerDataManager.SaveWeaponState(currentInfo.TableName, newValue);
+        SingletonUnity<UIOjectManager>.Instance.FindComponent<UIObject>(currStateName).SendMessage(currentInfo);
         waitOpenDialogTime = Time.realtimeSinceStartup + 2.5f;
     }
 

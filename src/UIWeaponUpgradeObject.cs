@@ -109,6 +109,14 @@ public class UIWeaponUpgradeObject : UICommonObject
         ShowUpgrades();
     }
 
+    /// <summary>
+    /// An upgrade has arrived while the screen is open.
+    /// </summary>
+    public override void SendMessage(params object[] obejcts)
+    {
+        ShowUpgrades();
+    }
+
     public override void OnDoAction(UIEventType eventType, UIEvent uiEvent, string eventValue)
     {
         if (uiEvent == null)

@@ -60,6 +60,15 @@ public class MissionTests : GameTest
         Click("choose_weapon_require_button_bk");
         Host.Wait(1);
         Assert.Equal("UIWeaponUpgrade", Screen());
+        // A bought step that arrives while the screen is open shows at once, and the next one sells.
+        Click("UpgradeButton[0]");
+        PlayerPrefs.SetString("ImportUpdate", "Rifle01,0," + DateTime.UtcNow.Ticks);
+        Host.Wait(1);
+        Click("Yes");
+        Assert.Equal("1/2", Text("UpgradeLevelLabel[0]"));
+        Assert.Equal("900", Text("UpgradeCostLabel[0]"));
+        Click("UpgradeButton[0]");
+        Assert.Equal("Arriving", Text("UpgradeCostLabel[0]"));
         Host.Key(KeyCode.Escape);
         Host.Wait(1);
         Assert.Equal("UIChosseWeapon", Screen());
