@@ -25,9 +25,13 @@ public class UISpecialMenuObject : UICommonObject
                 packages.Add(package);
             }
         }
-        for (int i = 0; i < packages.Count; i++)
+        for (int i = 0; i < PackageNameLabel.Length; i++)
         {
-            PackageNameLabel[i].text = packages[i].packageName;
+            NGUITools.SetActive(PackageNameLabel[i].gameObject, i < packages.Count);
+            if (i < packages.Count)
+            {
+                PackageNameLabel[i].text = packages[i].packageName;
+            }
         }
         Update();
     }

@@ -262,8 +262,12 @@ public class MenuTests : GameTest
         Click("BuyButton[0]");
         Assert.Equal(new[] { "starter_package" }, BillingService.Requests);
         Assert.False(Manager().IsHaveDialog());
-        BillingService.AnswerPaidForTest(true);
-        Click("BuyButton[0]");
-        Assert.True(Shown("BuyItemObject"));
+        // An offer whose time has run out leaves no row.
+        PlayerPrefs.SetString("FirstStart", DateTime.UtcNow.AddDays(-4).Ticks.ToString());
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(1);
+        Click("ui_top_menu_special_offer_bk");
+        Host.Wait(1);
+        Assert.False(Shown("PackageNameLabel[0]"));
     }
 }

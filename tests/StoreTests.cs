@@ -19,6 +19,13 @@ public class StoreTests : GameTest
         Assert.False(Shown("ItemBackSprite[2]"));
         Host.Key(KeyCode.Escape);
         Host.Wait(1);
+        // The weapon choice's goggles change opens the store at the Other class, at Goggles02.
+        Manager().GoNext("UIStore", (int)WeaponData.WeaponType.Other, 3);
+        Host.Wait(1);
+        Assert.Equal("Goggles02", Text("NameLabel[3]"));
+        Click("ItemButton[0]");
+        Host.Key(KeyCode.Escape);
+        Host.Wait(1);
         Click("ClassButton[0]");
         Host.Wait(1);
         Assert.Equal("UIStore", Screen());
