@@ -42,7 +42,7 @@ public class BloodEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Rewinds every tweener so a reused overlay plays again from stage 0.
+    /// Rewinds every tweener and the clock so a reused overlay plays again from stage 0.
     /// </summary>
     private void OnEnable()
     {
@@ -55,6 +55,7 @@ public class BloodEffect : MonoBehaviour
         ThirdTweener2.ResetToBeginning();
         UIWidgerTweener.ResetToBeginning();
         state = 0;
+        currentTime = 0;
     }
 
     /// <summary>

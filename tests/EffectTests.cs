@@ -82,6 +82,12 @@ public class EffectTests : GameTest
         Host.Wait(1.5f);
         Assert.True(tweens[7].enabled);
         Assert.True(Host.Find("ClockParticle").GetComponent<ParticleSystem>().isPlaying);
+        // A reused overlay waits for its first threshold again.
+        GameObject blood = Host.Find("BloodEffect");
+        blood.SetActive(false);
+        blood.SetActive(true);
+        Host.Wait(0.2f);
+        Assert.False(tweens[0].enabled);
 
         GameObject emitter = Host.Find("EmitParticle");
         emitter.SetActive(false);
