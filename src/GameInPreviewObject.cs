@@ -18,7 +18,8 @@ public class GameInPreviewObject : UIObject {
 		
 		SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
 
-		// The target-show guide runs only until the base guide is marked done; ClickStart ends it.
+		// The target-show guide runs only until the base guide is marked done; ClickStart ends it,
+		// or Start when the level has no showcase.
 		if(!PlayerDataManager.GetBaseGuideState())
 		{
 			MainGuideManager.Instance.StartGuide<MainGuideManager.TargetShow>();
@@ -81,6 +82,7 @@ public class GameInPreviewObject : UIObject {
 		}
 		else
 		{		
+			MainGuideManager.Instance.EndGuide<MainGuideManager.TargetShow>();
 			SingletonDontDestoryUnity<GameManger>.Instance.StartLevel();
 			SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 			GoNextState("GameInObject");

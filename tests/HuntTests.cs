@@ -28,6 +28,14 @@ public class HuntTests : GameTest
         Assert.False(Shown("ScopeSight"));
         Assert.Equal(LevelManager.LevelState.LEVEL_RUNNING, Game().MyLevelManager.CurrentLeveState);
         Assert.Contains("level:level_enter=Level02", AnalyticsService.Events);
+
+        // A level with no showcase skips the preview and ends its guide step all the same.
+        UnityHost.Reset();
+        SavedPlayer("BaseGuide=0");
+        Host.Start("HuntLevel04");
+        Host.Wait(0.5f);
+        Assert.Equal("GameInObject", Screen());
+        Assert.False(MainGuideManager.Instance.isGuideIng);
     }
 
     [Fact]
