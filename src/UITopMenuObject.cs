@@ -153,19 +153,21 @@ public class UITopMenuObject : SingletonUnity<UITopMenuObject> {
     }
 
     /// <summary>
-    /// Finds the earliest end time among packages with a positive limitTime; finishTime only ever
-    /// moves earlier here, never later.
+    /// Finds the earliest end time among packages with a positive limitTime that is still to come;
+    /// each scan starts again from the far future.
     /// </summary>
     private void InitSpecialOffer() {
         isShowTime = false;
+        finishTime = DateTime.UtcNow.AddDays(1024);
         if (!SpecialOfferObject.active) {
             return;
         }
 
         List<PackageData> pds = DataManager.GetPackageDataList();
         for (int i = 0; i < pds.Count; i++) {
-            // A limitTime of zero or less marks a package with no countdown.
-            if (pds[i].limitTime > 0) {
+            // A limitTime of zero or less marks a package with no countdown; one whose time has
+            // run out has none left.
+            if (pds[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(pds[i].limitTime) >= DateTime.UtcNow) {
                 isShowTime = true;
                 DateTime time = PlayerDataManager.GetFirstStartGameTime(pds[i].limitTime);
                 if (time < finishTime) {

@@ -131,7 +131,9 @@ public class MenuTests : GameTest
         Host.Wait(1);
         Assert.Equal("4500", Text("UICoinsOneLabel"));
 
-        // The options button comes back on the main menu after a screen that hides it.
+        // The options button comes back on the main menu after a screen that hides it, and an
+        // offer that has run out leaves no countdown there.
+        PlayerPrefs.SetString("FirstStart", DateTime.UtcNow.AddDays(-4).Ticks.ToString());
         string[][] buttons =
         {
             new[] { "ui_top_menu_gold_bk", "UIGoldMenu" },
@@ -158,6 +160,7 @@ public class MenuTests : GameTest
             Host.Wait(1);
             Assert.Equal("UIMainMenu", Screen());
         }
+        Assert.False(Shown("LeftTimeObject"));
         Click("ui_top_menu_hunting_pass_bk");
         Assert.True(Shown("HuntingPassDialog"));
         Assert.Equal(HuntingPassDialog.Price.ToString(), Text("priceLabel"));
