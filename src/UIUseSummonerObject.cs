@@ -15,7 +15,10 @@ public class UIUseSummonerObject : UIObject {
     public GameObject UiContainer2;
     public UILabel showPriceLable;
     public GameObject AdsObject;
-
+    /// <summary>
+    /// Whether Enter's check left the ad option on; Resume shows the same choice again.
+    /// </summary>
+    private bool isShowAds = true;
 
     public override void Enter(UIState state, params object[] objects) {
         NGUITools.SetActive(gameObject, true);
@@ -43,6 +46,7 @@ public class UIUseSummonerObject : UIObject {
     private void UpdateAdsState() {
         LevelManager mLevelManager = SingletonDontDestoryUnity<GameManger>.Instance.MyLevelManager;
         if (PlayerDataManager.currentPlayerLevelName == mLevelManager.CurrentLevelData.LevelName) {
+            isShowAds = false;
             if (AdsObject != null) {
                 NGUITools.SetActive(AdsObject, false);
             }
@@ -60,7 +64,9 @@ public class UIUseSummonerObject : UIObject {
             NGUITools.SetActive(UiContainer2, false);
         } else {
             NGUITools.SetActive(UiContainer1, false);
-            UpdateAdsState();
+            if (AdsObject != null) {
+                NGUITools.SetActive(AdsObject, isShowAds);
+            }
         }
         ShowInfo();
         SingletonUnity<BlackAnimFadeInOutControl>.Instance.PlayAnim(true);

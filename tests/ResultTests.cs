@@ -78,12 +78,20 @@ public class ResultTests : GameTest
     [Fact]
     public void TheContinueCanBeBoughtWithGoldOrDeclined()
     {
-        SavedPlayer();
+        SavedPlayer("CoinsTwo=10");
         StartHunt("Level02");
         Game().MyLevelManager.CurrentLevelTime = 0.05f;
         Host.Wait(0.1f);
         Assert.False(Shown("UiContainer1"));
         Assert.Equal("18", Text("showPriceLable"));
+        // Short of gold, the buy opens the gold shop; back from it, the ad revive is still offered.
+        Click("ButtonTwo_buy_use");
+        Host.Wait(1);
+        Assert.Equal("UIGoldMenu", Screen());
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(1);
+        Assert.True(Shown("AdsObject"));
+        PlayerDataManager.AddConisTwo(10);
         Click("ButtonTwo_buy_use");
         Assert.Equal(2, PlayerDataManager.GetCurrentCoinsTwo());
         Host.Wait(0.5f);
