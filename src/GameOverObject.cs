@@ -122,14 +122,12 @@ public class GameOverObject : UIObject {
 
 	public void GuiedJudge(LevelData levelData)
 	{
-		// The thermal check also reads the rifle guide flag, so the thermal flag is set only while
-		// the rifle guide is still unset.
 		if(!PlayerDataManager.GetRifleGuideState() && levelData.LevelName == PlayerDataManager.RifleHelpName)
 		{
 			PlayerDataManager.SetRifleGuideState(true);
 		}
 
-		if(!PlayerDataManager.GetRifleGuideState() && levelData.LevelName == PlayerDataManager.ThremalHelpName)
+		if(!PlayerDataManager.GetThermalGuideState() && levelData.LevelName == PlayerDataManager.ThremalHelpName)
 		{
 			PlayerDataManager.SetThermalGuideState(true);
 		}

@@ -621,7 +621,7 @@ public class UIChosseWeaponObject : UIObject
 				else if ((otheMask & 128) != 0)
 				{
 					MissionRequireButtonLabel.text = "Vehicle Upgrade";
-					MissionRequireDetailInfoSprite.spriteName = "request_NVG";
+					MissionRequireDetailInfoSprite.spriteName = "request_Truck";
 					upgradeType = 2;
 				}
 				else if ((otheMask & 256) != 0)

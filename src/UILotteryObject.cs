@@ -327,9 +327,9 @@ public class UILotteryObject : UIObject
                 PlayerDataManager.SaveFreeDataTimes();
                 type = 1;
             }
-        }
 
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryLotteryEvent, GameManger.FlurryLotteryJoin, "FALSE");
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryLotteryEvent, GameManger.FlurryLotteryJoin, "FALSE");
+        }
 
         index = getRandomIndex();
 

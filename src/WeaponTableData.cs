@@ -277,7 +277,7 @@ public class WeaponTableData
         mCurrentData.damage -= otherData.damage;
         mCurrentData.minPower -= otherData.minPower;
         mCurrentData.maxPower -= otherData.maxPower;
-        mCurrentData.Shake += otherData.Shake;
+        mCurrentData.Shake -= otherData.Shake;
         mCurrentData.magazineCapacity -= otherData.magazineCapacity;
         mCurrentData.cost = otherData.cost;
         mCurrentData.batteryLife -= otherData.batteryLife;
