@@ -170,6 +170,10 @@ public class HuntTests : GameTest
         Assert.Equal("UIGoldMenu", Screen());
         Assert.Equal(5, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Equal(0, PlayerDataManager.GetCurrentAutoShot());
+        // Back from the shop, at the paused time scale, returns to the buy screen.
+        Click("ui_top_menu_back_button_bk");
+        Host.Wait(1);
+        Assert.Equal("UIGameInBuy", Screen());
     }
 
     [Fact]

@@ -29,7 +29,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal bool done;
         internal int resumeFrame = -1;
-        internal float resumeTime = -1f;
+        internal double resumeTime = -1;
         internal Coroutine waitRoutine;
         internal AsyncOperation waitOperation;
 
@@ -37,7 +37,7 @@ namespace UnityEngine
         {
             if (waitRoutine != null) return waitRoutine.done;
             if (waitOperation != null) return waitOperation.isDone;
-            if (resumeTime >= 0f) return Time.time >= resumeTime;
+            if (resumeTime >= 0) return Time.exactTime >= resumeTime;
             return Time.frameCount >= resumeFrame;
         }
     }
@@ -191,7 +191,7 @@ namespace UnityEngine
                 }
                 object y = top.Current;
                 if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
-                if (y is WaitForSeconds w) r.resumeTime = Time.time + w.seconds;
+                if (y is WaitForSeconds w) r.resumeTime = Time.exactTime + w.seconds;
                 else if (y is Coroutine c) r.waitRoutine = c;
                 else if (y is AsyncOperation op) r.waitOperation = op;
                 else r.resumeFrame = Time.frameCount + 1;

@@ -16,11 +16,14 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
+        /// <summary>Game time kept as a double, as Unity keeps it, so near-zero time scales still move it.</summary>
+        internal static double exactTime;
 
         internal static void Advance(float dt)
         {
             deltaTime = dt * timeScale;
-            time += deltaTime;
+            exactTime += deltaTime;
+            time = (float)exactTime;
             realtimeSinceStartup += dt;
             frameCount++;
         }
@@ -28,6 +31,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             time = deltaTime = realtimeSinceStartup = 0f;
+            exactTime = 0;
             frameCount = 0;
             timeScale = 1f;
         }
