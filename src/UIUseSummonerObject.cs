@@ -20,6 +20,7 @@ public class UIUseSummonerObject : UIObject {
     /// </summary>
     private bool isShowAds = true;
 
+
     public override void Enter(UIState state, params object[] objects) {
         NGUITools.SetActive(gameObject, true);
         SetTopMenu(objects);
