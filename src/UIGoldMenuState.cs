@@ -20,8 +20,8 @@ public class UIGoldMenuState : UICoroutineState {
 	public override IEnumerator Exit (UIState state, params object[] objects)
 	{
 		SingletonUnity<UIOjectManager>.Instance.FindComponent<UIObject>(rootObjectName).PreExit(state,objects);
-		// The wait is multiplied by timeScale, so the real delay gets shorter as the game slows
-		// down, and a scale of 0 waits no time at all.
+		// The wait is multiplied by timeScale, so it lasts about animTime of real time, as the top
+		// bar's out animation does, and a scale of 0 waits no time at all.
 		yield return new WaitForSeconds(animTime*Time.timeScale);
 		SingletonUnity<UIOjectManager>.Instance.FindComponent<UIObject>(rootObjectName).Exit(state,objects);
 	}
