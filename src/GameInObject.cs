@@ -71,7 +71,6 @@ public class GameInObject : UIObject
     private bool isStunGrenadeTips = false;
     private Vector2 preTouch = Vector2.zero;
     private Vector3 delta;
-    private static Dictionary<string, int> lk;
     private StringBuilder stringBuilder = new StringBuilder(256);
 
 #region DateHandler
@@ -466,14 +465,14 @@ public class GameInObject : UIObject
     {
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.MyLevelManager;
         stringBuilder.Length = 0;
-        float num = levelManager.CurrentLevelTime;
-        // Splits the level time into minutes, seconds and hundredths. For 125.37 s: num2 = 125,
-        // num3 = 37, num4 = 2, then num2 becomes 5, so the label shows "02:05.37".
-        int num2 = Mathf.FloorToInt(num);
-        int num3 = Mathf.FloorToInt((num - (float)num2) * 100f);
-        int num4 = num2 / 60;
-        num2 -= num4 * 60;
-        stringBuilder.AppendFormat("{0}:{1}.{2}", num4.ToString("D2"), num2.ToString("D2"), num3.ToString("D2"));
+        float levelTime = levelManager.CurrentLevelTime;
+        // Splits the level time into minutes, seconds and hundredths. For 125.37 s: seconds = 125,
+        // hundredths = 37, minutes = 2, then seconds becomes 5, so the label shows "02:05.37".
+        int seconds = Mathf.FloorToInt(levelTime);
+        int hundredths = Mathf.FloorToInt((levelTime - seconds) * 100f);
+        int minutes = seconds / 60;
+        seconds -= minutes * 60;
+        stringBuilder.AppendFormat("{0}:{1}.{2}", minutes.ToString("D2"), seconds.ToString("D2"), hundredths.ToString("D2"));
         string text = stringBuilder.ToString();
         if (UIGameProggressTime.text != text)
         {
@@ -482,11 +481,11 @@ public class GameInObject : UIObject
         // Once a second over the last five seconds of the first minute, a tick sound plays. At
         // zero seconds nextSoundTime is set to float.MaxValue, so Time.time - nextSoundTime can
         // never reach 1 again and the sound stops for good.
-        if (num4 <= 0 && num2 <= 5 && Time.time - nextSoundTime >= 1)
+        if (minutes <= 0 && seconds <= 5 && Time.time - nextSoundTime >= 1)
         {
             nextSoundTime = Time.time;
             SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UITimeup);
-            if (num2 <= 0)
+            if (seconds <= 0)
             {
                 nextSoundTime = float.MaxValue;
             }
@@ -499,11 +498,11 @@ public class GameInObject : UIObject
             {
                 // Invoke calls StunGrenadeTips by its string name. Renaming that method breaks the
                 // call without a compile error.
-                base.Invoke("StunGrenadeTips", 2.5f);
+                Invoke("StunGrenadeTips", 2.5f);
             }
             else
             {
-                base.Invoke("StunGrenadeTips", 2.5f);
+                Invoke("StunGrenadeTips", 2.5f);
             }
             isStunGrenadeTips = false;
         }
