@@ -51,44 +51,41 @@ public class EffectManager : SingletonUnity<EffectManager>
         {
             return;
         }
-        int i = 0;
         Vector3 showBloodHitPoint = Animal.GetShowBloodHitPoint(list);
         string name = "AnimalHitFx/Blood_FX";
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
-        if (gameObject != null)
+        GameObject blood = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
+        if (blood != null)
         {
-            gameObject.transform.position = showBloodHitPoint;
+            blood.transform.position = showBloodHitPoint;
             // Points the effect from the hit toward the camera.
-            gameObject.transform.forward = SingletonUnity<PlayerCamera>.Instance.transform.position - showBloodHitPoint;
-            gameObject.SetActiveRecursively(true);
-            ParticleSystem[] componentsInChildren = gameObject.GetComponentsInChildren<ParticleSystem>();
+            blood.transform.forward = SingletonUnity<PlayerCamera>.Instance.transform.position - showBloodHitPoint;
+            blood.SetActiveRecursively(true);
+            ParticleSystem[] particles = blood.GetComponentsInChildren<ParticleSystem>();
             // The last hit plays six times faster; other hits play at normal speed. Either way the
             // effect is pooled again after 0.7 s.
             if (isLast)
             {
-                i = 0;
-                for (; i < componentsInChildren.Length; i++)
+                for (int i = 0; i < particles.Length; i++)
                 {
-                    componentsInChildren[i].playbackSpeed = 6f;
+                    particles[i].playbackSpeed = 6f;
                 }
             }
             else
             {
-                i = 0;
-                for (; i < componentsInChildren.Length; i++)
+                for (int i = 0; i < particles.Length; i++)
                 {
-                    componentsInChildren[i].playbackSpeed = 1f;
+                    particles[i].playbackSpeed = 1f;
                 }
             }
-            RecyleObject(0.7f, gameObject, name);
+            RecyleObject(0.7f, blood, name);
         }
     }
 
-    public void onEnvironmentHit(RaycastHit hifInfo, WeaponData weaponData)
+    public void onEnvironmentHit(RaycastHit hitInfo, WeaponData weaponData)
     {
-        string value = null;
-        string tag = hifInfo.collider.gameObject.tag;
-        int layer = hifInfo.collider.gameObject.layer;
+        string path = null;
+        string tag = hitInfo.collider.gameObject.tag;
+        int layer = hitInfo.collider.gameObject.layer;
         // Layer 9 targets report the hit zone by tag. SampleHarmonic is looked up on the collider,
         // then on its grandparent. That lookup needs two ancestors, or it throws
         // NullReferenceException.
@@ -110,10 +107,10 @@ public class EffectManager : SingletonUnity<EffectManager>
             {
                 SingletonUnity<UIEventHandler>.Instance.Send("messageTestShoot", "Body");
             }
-            SampleHarmonic sampleHarmonic = hifInfo.collider.gameObject.GetComponent<SampleHarmonic>();
+            SampleHarmonic sampleHarmonic = hitInfo.collider.gameObject.GetComponent<SampleHarmonic>();
             if (sampleHarmonic == null)
             {
-                sampleHarmonic = hifInfo.collider.transform.parent.parent.GetComponent<SampleHarmonic>();
+                sampleHarmonic = hitInfo.collider.transform.parent.parent.GetComponent<SampleHarmonic>();
             }
             if (sampleHarmonic != null)
             {
@@ -125,19 +122,19 @@ public class EffectManager : SingletonUnity<EffectManager>
         {
             return;
         }
-        if (!EnvironmentTagsDic.TryGetValue(tag, out value))
+        if (!EnvironmentTagsDic.TryGetValue(tag, out path))
         {
-            value = "Environment/groundImpact";
+            path = "Environment/groundImpact";
         }
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(value);
-        if (gameObject != null)
+        GameObject impact = SingletonUnity<PoolManager>.Instance.ActiveGameObject(path);
+        if (impact != null)
         {
             // Lifted 0.05 along the normal so the effect sits just off the surface, facing out of
             // it.
-            gameObject.transform.position = hifInfo.point + hifInfo.normal * 0.05f;
-            gameObject.transform.rotation = Quaternion.LookRotation(hifInfo.normal);
-            gameObject.SetActiveRecursively(true);
-            RecyleObject(3f, gameObject, value);
+            impact.transform.position = hitInfo.point + hitInfo.normal * 0.05f;
+            impact.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
+            impact.SetActiveRecursively(true);
+            RecyleObject(3f, impact, path);
         }
     }
 
@@ -153,28 +150,28 @@ public class EffectManager : SingletonUnity<EffectManager>
             return;
         }
         // The same pool key is used to spawn and to recycle the muzzle flash.
-        string text = "WeaponFire/" + weapon.CurrentWeaponData.weaponfireName;
+        string path = "WeaponFire/" + weapon.CurrentWeaponData.weaponfireName;
         if (isLastShow)
         {
             // The closing call spawns nothing and returns the previous flash at once.
             if (preEffectObjct != null)
             {
-                RecyleObject(0f, preEffectObjct, text);
+                RecyleObject(0f, preEffectObjct, path);
             }
             preEffectObjct = null;
         }
         else if (!weapon.IsScopeEnable || weapon.SightType == Sight.SightType.None)
         {
-            GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(text);
-            if (gameObject != null)
+            GameObject flash = SingletonUnity<PoolManager>.Instance.ActiveGameObject(path);
+            if (flash != null)
             {
                 // Parented to the muzzle so the flash follows the weapon.
-                gameObject.transform.parent = weapon.BulletTransform;
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localEulerAngles = Vector3.zero;
-                gameObject.SetActiveRecursively(true);
-                preEffectObjct = gameObject;
-                RecyleObject(0.7f, gameObject, text);
+                flash.transform.parent = weapon.BulletTransform;
+                flash.transform.localPosition = Vector3.zero;
+                flash.transform.localEulerAngles = Vector3.zero;
+                flash.SetActiveRecursively(true);
+                preEffectObjct = flash;
+                RecyleObject(0.7f, flash, path);
             }
         }
     }
@@ -182,17 +179,17 @@ public class EffectManager : SingletonUnity<EffectManager>
     public void OnStartRocket(Weapon weapon, Vector3 endPosition)
     {
         string name = "WeaponBullets/rocket";
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
-        if (gameObject != null)
+        GameObject rocket = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
+        if (rocket != null)
         {
-            gameObject.transform.parent = weapon.BulletTransform;
-            gameObject.transform.localPosition = Vector3.zero;
-            gameObject.transform.localEulerAngles = Vector3.zero;
-            gameObject.SetActiveRecursively(true);
+            rocket.transform.parent = weapon.BulletTransform;
+            rocket.transform.localPosition = Vector3.zero;
+            rocket.transform.localEulerAngles = Vector3.zero;
+            rocket.SetActiveRecursively(true);
             // The rocket prefab must carry RocketControl. The loop sound started here is stopped
             // in OnExplosion.
-            RocketControl component = gameObject.GetComponent<RocketControl>();
-            component.Init(weapon, weapon.BulletTransform.position, endPosition);
+            RocketControl rocketControl = rocket.GetComponent<RocketControl>();
+            rocketControl.Init(weapon, weapon.BulletTransform.position, endPosition);
             SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.RocketShotLoop);
         }
     }
@@ -201,12 +198,12 @@ public class EffectManager : SingletonUnity<EffectManager>
     {
         // The loop stops even if the explosion prefab can't be spawned.
         SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.RocketShotLoop);
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
-        if (gameObject != null)
+        GameObject explosion = SingletonUnity<PoolManager>.Instance.ActiveGameObject(name);
+        if (explosion != null)
         {
-            gameObject.transform.position = position;
-            gameObject.SetActiveRecursively(true);
-            RecyleObject(2f, gameObject, name);
+            explosion.transform.position = position;
+            explosion.SetActiveRecursively(true);
+            RecyleObject(2f, explosion, name);
             SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.RocketBlast);
         }
         // Notifies every animal with code 0; there is no distance check.
@@ -215,10 +212,10 @@ public class EffectManager : SingletonUnity<EffectManager>
 
     private void SetFlee()
     {
-        List<Animal> aLL = ListedUnity<Animal>.ALL;
-        for (int i = 0; i < aLL.Count; i++)
+        List<Animal> animals = ListedUnity<Animal>.ALL;
+        for (int i = 0; i < animals.Count; i++)
         {
-            aLL[i].Notify(0, null);
+            animals[i].Notify(0, null);
         }
     }
 
