@@ -20,7 +20,7 @@ public class ClockParticle : MonoBehaviour
         // and never play.
         if (NeedLevel > Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel())
         {
-            base.gameObject.SetActiveRecursively(false);
+            gameObject.SetActiveRecursively(false);
             return;
         }
         if (IsNeedChild)

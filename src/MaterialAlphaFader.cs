@@ -21,10 +21,10 @@ public class MaterialAlphaFader : MonoBehaviour
         // Alpha resets on each enable. Rotate is relative, so random turns add to the previous
         // ones across reuse.
         alpha = beginTintAlpha;
-        float x = Random.Range(0f - rotationMaxX, rotationMaxX);
-        float y = Random.Range(0f - rotationMaxY, rotationMaxY);
-        float z = Random.Range(0f - rotationMaxZ, rotationMaxZ);
-        base.transform.Rotate(x, y, z);
+        float x = Random.Range(-rotationMaxX, rotationMaxX);
+        float y = Random.Range(-rotationMaxY, rotationMaxY);
+        float z = Random.Range(-rotationMaxZ, rotationMaxZ);
+        transform.Rotate(x, y, z);
     }
 
     private void Start()

@@ -440,9 +440,9 @@ public class UIChosseWeaponObject : UIObject
 		// With no argument, the previous level is kept.
 		if (objects != null && objects.Length > 0)
 		{
-			this.currentLevelData = ((LevelData)objects[0]);
+			this.currentLevelData = (LevelData)objects[0];
 		}
-		NGUITools.SetActive(base.gameObject, true);
+		NGUITools.SetActive(gameObject, true);
 		ContainerInfo.alpha = 1;
 		SetTopMenu(objects);
 		SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
@@ -472,9 +472,9 @@ public class UIChosseWeaponObject : UIObject
 		SingletonUnity<UIShowWeaponModel>.Instance.OnSmoothEnd = StopShowWeapon;
 		if (objects != null && objects.Length > 0)
 		{
-			this.currentLevelData = ((LevelData)objects[0]);
+			this.currentLevelData = (LevelData)objects[0];
 		}
-		NGUITools.SetActive(base.gameObject, true);
+		NGUITools.SetActive(gameObject, true);
 		ContainerInfo.alpha = 1;
 		SetTopMenu(objects);
 		SingletonUnity<UIEventHandler>.Instance.RegisterAction(OnDoAction);
@@ -522,7 +522,7 @@ public class UIChosseWeaponObject : UIObject
 	/// </summary>
 	public override void Suspend(Dorvotra.UI.UIState state, params object[] objects)
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 		SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
 		SingletonUnity<UIShowWeaponModel>.Instance.OnSmoothStart = null;
 		SingletonUnity<UIShowWeaponModel>.Instance.OnSmoothEnd = null;
@@ -531,7 +531,7 @@ public class UIChosseWeaponObject : UIObject
 
 	public override void Exit(Dorvotra.UI.UIState state, params object[] objects)
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 		SingletonUnity<UIEventHandler>.Instance.UnRegisterAction(OnDoAction);
 		SingletonUnity<UIShowWeaponModel>.Instance.OnSmoothStart = null;
 		SingletonUnity<UIShowWeaponModel>.Instance.OnSmoothEnd = null;
