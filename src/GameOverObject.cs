@@ -578,7 +578,7 @@ public class GameOverObject : UIObject {
                                                                   levelManager.CurrentLevelData.LevelName);
 		
 		// Goes through the "Empty" scene; NextScenceName, set above, names the level scene.
-		Application.LoadLevel("Empty");
+		Application.LoadLevel(GameManger.EmptyScenceName);
 	}
 
 }

@@ -233,7 +233,7 @@ public class UIGameInBuyObject : UIObject {
 			// currentPrice is what is charged, while priceLabel only displays a number, so both
 			// must be changed together.
 			currentPrice = 350;
-			priceLabel.text = (350).ToString();
+			priceLabel.text = currentPrice.ToString();
 			showInfoLable.text = "You don't have any Stun Grenades left.";
 			showInfoDetailInfoLabel.text = "Stun Grenade is designed to make a loud noise to make animals dizzy.";
 		}
@@ -243,7 +243,7 @@ public class UIGameInBuyObject : UIObject {
 			titleLabel.text = "Efficient Coolant";
 			iconSprite.spriteName = "UI_icon_coolant";
 			currentPrice = 250;
-			priceLabel.text = (250).ToString();
+			priceLabel.text = currentPrice.ToString();
 			showInfoLable.text = "You don't have any Efficient Coolant left.";
 			showInfoDetailInfoLabel.text = "Efficient Coolant can instantly cool your overheated TVG and make Thermal Vision available immediately.";
 		}
@@ -253,7 +253,7 @@ public class UIGameInBuyObject : UIObject {
 			titleLabel.text = "Aim&Shoot";
 			iconSprite.spriteName = "UI_icon_zidong";
 			currentPrice = 18;
-			priceLabel.text = (18).ToString();
+			priceLabel.text = currentPrice.ToString();
 			showInfoLable.text = "You don't have any Aim&Shoot left.";
 			showInfoDetailInfoLabel.text = "Automaticly lock the target, then shoot.";
 		}

@@ -58,7 +58,7 @@ public class UILoadingObject : UIObject {
 	{
 		NGUITools.SetActive(gameObject,false);
 		// Screen.sleepTimeout is set to 60 seconds when the loading screen closes.
-		Screen.sleepTimeout = (60);
+		Screen.sleepTimeout = 60;
 	}
 	
 	

@@ -28,7 +28,7 @@ public class UIPauseObject : UIObject
 
         // This near-zero scale freezes the game while keeping timeScale above 0. Every path out of
         // the pause screen sets it back to 1.
-        Time.timeScale = 0.0000001f;
+        Time.timeScale = GameManger.gamePauseScale;
 
         // This frame number is recorded on Enter, but nothing in this class reads it.
         count = Time.frameCount;
@@ -183,7 +183,7 @@ public class UIPauseObject : UIObject
                                                           );
         PlayerDataManager.SetDoubleCashState(false); //销毁复制加cash标记
 
-        Application.LoadLevel("Empty");
+        Application.LoadLevel(GameManger.EmptyScenceName);
 
 	}
 

@@ -438,7 +438,7 @@ public class UITopMenuObject : SingletonUnity<UITopMenuObject> {
             preValue = PlayerDataManager.GetPlayerEnergy();
             sb.Length = 0;
             // The max is written as the float 15f, so it renders as "15".
-            sb.AppendFormat("{0}/{1}", preValue, 15f);
+            sb.AppendFormat("{0}/{1}", preValue, PlayerDataManager.MaxEnergy);
             UIEnerguLabel.text = sb.ToString();
         }
     }

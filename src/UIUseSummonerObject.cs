@@ -135,7 +135,7 @@ public class UIUseSummonerObject : UIObject {
 
         SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
         SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryPropEvent, GameManger.FlurrySummonerGameInBuy, data.LevelName);
-        Application.LoadLevel("Empty");
+        Application.LoadLevel(GameManger.EmptyScenceName);
     }
 
     public void ClickUse() {
@@ -149,7 +149,7 @@ public class UIUseSummonerObject : UIObject {
 
         SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
         SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.FlurryPropEvent, GameManger.FlurrySummonerUse, data.LevelName);
-        Application.LoadLevel("Empty");
+        Application.LoadLevel(GameManger.EmptyScenceName);
     }
 
     public void AdsUse() {
@@ -160,6 +160,6 @@ public class UIUseSummonerObject : UIObject {
         SingletonDontDestoryUnity<GameManger>.Instance.NextScenceName = scenceName;
 
         SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
-        Application.LoadLevel("Empty");
+        Application.LoadLevel(GameManger.EmptyScenceName);
     }
 }
